@@ -1,0 +1,9 @@
+namespace MyLibrary
+{
+    public class MyDebug : UnityEngine.MonoBehaviour
+    {
+        public MyDebug()
+        {
+        }
+    }
+}

@@ -1,0 +1,166 @@
+using UnityEngine;
+using System;
+using System.Collections;
+using System.Threading;
+using System.Net;
+using System.Net.Sockets;
+using MyLibrary;
+
+public class NtpTimeManager : MonoBehaviour
+{
+ 	DateTime ntpDate;
+	DateTime PrefsDate;
+
+	float rcvAppDate;
+
+	IPEndPoint     ipAny;
+	UdpClient      sock;
+	Thread         thread;
+	volatile bool  threadRunning;
+	byte[]         rcvData;
+
+	bool bThredEnd = false;	
+
+	private GameMng gmMng;
+	private GameObject goWarning = null;	//通信異常
+
+	private void Awake()
+	{
+		gmMng = gameObject.GetComponent<global::GameMng>();
+ 
+		SyncDate();
+		StartCoroutine(ShowSyncDate());
+
+		//通信不可
+		goWarning = MyMethod.setInstantiate(gmMng.strCommonResPath + "CommonText");
+        goWarning.SetActive(false);
+        MyMethod.setParrent(ref goWarning, ref gmMng.goPanel5, Vector3.one, Vector3.zero, "Under");
+        goWarning.transform.FindChild("Text").gameObject.GetComponent<UILabel>().text = "通信をONにしてアプリを再度起動してください。\r\nONになっている場合は、少し時間をおいてからもう一度起動してください。";
+        (goWarning.transform.FindChild("OK")).gameObject.SetActive(false);
+	}
+
+	IEnumerator ShowSyncDate()
+	{
+		while(true)
+		{
+			yield return new WaitForSeconds(1f);
+			if(bThredEnd){yield break;}
+			if(threadRunning){yield break;}
+		}
+	}
+	
+	private void OnApplicationQuit () 
+	{
+		if(thread != null)
+		{
+			thread.Abort ();
+		}
+		
+		if(sock != null)
+		{
+			sock.Close();
+		}
+	}
+	
+	//アプリ終了後再起動後
+	private void OnApplicationPause(bool bStatus)
+	{
+		if(bStatus == false && gmMng.isStart)
+		{
+			DebugLogger.Log("OnApplicationPause :: " + bStatus);
+		
+			StopCoroutine("WaitForRequest");
+
+			SyncDate ();
+			
+			StartCoroutine (ShowSyncDate ());
+		}
+	}
+
+	public void SyncDate()
+	{
+		threadRunning = true;
+		
+		thread = new Thread(Request);
+		thread.Start();
+		
+		StartCoroutine(WaitForRequest());
+	}
+
+	private void Request()
+	{
+		ipAny = new IPEndPoint (IPAddress.Any, 123);
+		sock = new UdpClient();
+		byte[] sendData = new byte[48];
+		sendData[0] = 0x0B;
+		
+		try
+		{
+			sock.Connect ("ntp.jst.mfeed.ad.jp", 123);
+			sock.Send (sendData, sendData.Length);
+		}
+		catch
+		{
+			goWarning.SetActive(true);
+			bThredEnd = true;
+			return;
+		}
+
+		byte[] data;
+		do
+		{
+			data = sock.Receive (ref ipAny);
+		}
+		while (data == null || data.Length < 48);
+
+		rcvData = data;
+		threadRunning = false;
+	}
+
+	private IEnumerator WaitForRequest()
+	{
+		while (threadRunning) yield return 0;
+
+		// 受信した時間を記録。
+		rcvAppDate = Time.realtimeSinceStartup;
+		
+		// 日付取得
+		ntpDate = new DateTime(1900, 1, 1);
+		ntpDate = ntpDate.AddSeconds(
+		                    (double)System.BitConverter.ToUInt32(new byte[] {
+		                        rcvData[43],
+		                        rcvData[42],
+		                        rcvData[41],
+		                        rcvData[40]}, 0)
+		                    +
+		                    (double)System.BitConverter.ToUInt32(new byte[] {
+		                        rcvData[47],
+		                        rcvData[46],
+		                        rcvData[45],
+		                        rcvData[44] }, 0) / 0xFFFFFFFFL);
+		ntpDate = ntpDate.ToLocalTime();
+	}
+
+	public long getNowMathTicks()
+	{
+		long lTickNow = Date.Ticks;
+		
+		long result = lTickNow / 10000000;
+		return result;
+	}
+	
+	public DateTime Date
+	{
+		get
+		{
+			DateTime ret;
+			
+			// 時刻を取得した時間から経過した時間を加算する
+			ret = ntpDate.AddSeconds(Time.realtimeSinceStartup - rcvAppDate);
+			
+			if(ret.Year == 1){ret = System.DateTime.Now;}		//端末時計
+
+			return ret;
+		}
+	}
+}
