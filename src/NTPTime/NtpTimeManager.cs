@@ -24,19 +24,21 @@ public class NtpTimeManager : MonoBehaviour
 	private GameMng gmMng;
 	private GameObject goWarning = null;	//通信異常
 
+	public string strServer = "ntp.jst.mfeed.ad.jp";	//NTPサーバー
+
 	private void Awake()
 	{
 		gmMng = gameObject.GetComponent<global::GameMng>();
  
-		SyncDate();
-		StartCoroutine(ShowSyncDate());
-
 		//通信不可
 		goWarning = MyMethod.setInstantiate(gmMng.strCommonResPath + "CommonText");
         goWarning.SetActive(false);
         MyMethod.setParrent(ref goWarning, ref gmMng.goPanel5, Vector3.one, Vector3.zero, "Under");
         goWarning.transform.FindChild("Text").gameObject.GetComponent<UILabel>().text = "通信をONにしてアプリを再度起動してください。\r\nONになっている場合は、少し時間をおいてからもう一度起動してください。";
         (goWarning.transform.FindChild("OK")).gameObject.SetActive(false);
+
+		SyncDate();
+		StartCoroutine(ShowSyncDate());
 	}
 
 	IEnumerator ShowSyncDate()
@@ -51,7 +53,7 @@ public class NtpTimeManager : MonoBehaviour
 	
 	private void OnApplicationQuit () 
 	{
-		if(thread != null)
+		if(thread != null && thread.IsAlive)
 		{
 			thread.Abort ();
 		}
@@ -96,7 +98,7 @@ public class NtpTimeManager : MonoBehaviour
 		
 		try
 		{
-			sock.Connect ("ntp.jst.mfeed.ad.jp", 123);
+			sock.Connect (strServer, 123);
 			sock.Send (sendData, sendData.Length);
 		}
 		catch

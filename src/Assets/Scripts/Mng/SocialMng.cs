@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// SNS連携（まだ呼び出すコードはない）
+public class SocialMng : MonoBehaviour
+{
+}

@@ -1,0 +1,41 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// MainScene を新しいセーブで読み込み、プレイヤーのタップと同じメッセージを送る
+public abstract class SceneTest : IDisposable
+{
+	protected readonly string strPrefs = Path.Combine(Path.GetTempPath(), "fugukit-test-" + Guid.NewGuid() + ".json");
+
+	protected SceneTest()
+	{
+		UnityHost.Reset();
+		LocalNotificationCenter.Clear();
+		UnityHost.SetPrefsPath(strPrefs);
+		UnityEngine.Random.InitState(1);
+		MainScene.Register(false);
+		UnityHost.LoadScene("MainScene");
+		UnityHost.Wait(1f);
+	}
+
+	// 例のコマンドを一行ずつ実行し、最後の出力を返す
+	protected static string Run(params string[] strArrLine)
+	{
+		string strOut = "";
+		foreach (string strLine in strArrLine) strOut = Program.Run(strLine);
+		return strOut;
+	}
+
+	protected static GameMng Game => GameObject.Find("Manager").GetComponent<GameMng>();
+
+	protected static void NoException() => Assert.Empty(UnityHost.Exceptions);
+
+	public void Dispose()
+	{
+		UnityHost.Reset();
+		File.Delete(strPrefs);
+	}
+}
