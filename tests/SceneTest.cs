@@ -14,6 +14,9 @@ public abstract class SceneTest : IDisposable
 	{
 		UnityHost.Reset();
 		LocalNotificationCenter.Clear();
+		AdsManager.Clear();
+		SocialConnectorManager.Clear();
+		CompleteProject.PurchaseM.Clear();
 		UnityHost.SetPrefsPath(strPrefs);
 		UnityEngine.Random.InitState(1);
 		MainScene.Register(false);

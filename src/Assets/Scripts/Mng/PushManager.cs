@@ -46,13 +46,13 @@ public class PushManager : MonoBehaviour
 	// おなかがすく（foodTime = 満腹度が減り始める時刻）
 	public void reserveHungryLocalPush(int iCharaNo)
 	{
-		reserveLocalPush("hungry" + iCharaNo, PlayerPrefs.GetString("Name" + iCharaNo) + "がおなかをすかせています。", getPPSeconds("foodTime" + iCharaNo));
+		reserveLocalPush("hungry" + iCharaNo, "フグがおなかをすかせています。", getPPSeconds("foodTime" + iCharaNo));
 	}
 
 	// 大人になる（growEndTicks_N）
 	public void reserveGrowLocalPush(int iCharaNo)
 	{
-		reserveLocalPush("grow" + iCharaNo, PlayerPrefs.GetString("Name" + iCharaNo) + "がもうすぐ大人になります！", getPPSeconds("growEndTicks_" + iCharaNo));
+		reserveLocalPush("grow" + iCharaNo, "フグがもうすぐ大人になります！", getPPSeconds("growEndTicks_" + iCharaNo));
 	}
 
 	// 水が汚れ始める（sDirtyTime）
@@ -76,6 +76,6 @@ public class PushManager : MonoBehaviour
 		}
 		long lQualityZero	= getZeroSeconds(getPPSeconds("sDirtyTime"), gcPP.getQuality(), gcGame.iDtiryNum, gcGame.fDtiryTime);
 		long lManpukuZero	= getZeroSeconds(getPPSeconds("foodTime" + iCharaNo), gcPP.getManpuku(iCharaNo), gcGame.iDecreaseNum, gcGame.decreaseInterval);
-		reserveLocalPush("dying" + iCharaNo, PlayerPrefs.GetString("Name" + iCharaNo) + "が弱っています！すぐにお世話してください。", Math.Max(lQualityZero, lManpukuZero));
+		reserveLocalPush("dying" + iCharaNo, "フグが弱っています！すぐにお世話してください。", Math.Max(lQualityZero, lManpukuZero));
 	}
 }
