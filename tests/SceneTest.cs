@@ -32,6 +32,22 @@ public abstract class SceneTest : IDisposable
 		return strOut;
 	}
 
+	// オープニングの後からチュートリアルを終えるまで、プレイヤーと同じメッセージで進める
+	protected static void FinishTutorial()
+	{
+		Run("Manager endOPStory", "wait 1", "Manager execTutorial", "Manager ctrlPopUpFood 1 1", "Manager selectFoodChara",
+			"Manager giveFood 1 1", "wait 15", "Manager execTutorial", "Manager ctrlPopUpCharaDetail 1 1", "Manager goAquarium",
+			"Manager execTutorial", "Manager cleaning", "wait 2", "Manager execTutorial", "Manager execTutorial", "wait 2");
+	}
+
+	// アプリを終了して、同じセーブで起動し直す
+	protected static void Relaunch()
+	{
+		UnityHost.ApplicationQuit();
+		UnityHost.LoadScene("MainScene");
+		UnityHost.Wait(1f);
+	}
+
 	protected static GameMng Game => GameObject.Find("Manager").GetComponent<GameMng>();
 
 	protected static void NoException() => Assert.Empty(UnityHost.Exceptions);
