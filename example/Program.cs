@@ -18,7 +18,7 @@ public static class Program
 		UnityHost.SetPrefsPath(strPrefs);
 		MainScene.Register(args.Contains("--debug"));
 		UnityHost.LoadScene("MainScene");
-		UnityHost.Wait(1f);
+		Settle();
 		string strLine;
 		while ((strLine = Console.ReadLine()) != null)
 		{
@@ -50,7 +50,7 @@ public static class Program
 			return "";
 		case "resume":
 			UnityHost.ApplicationPause(false);
-			UnityHost.Wait(0.5f);
+			Settle();
 			return "";
 		case "tap":
 			Find(strArrWord[1]).SendMessage("OnClick");
@@ -66,6 +66,19 @@ public static class Program
 		}
 		UnityHost.Step();
 		return "";
+	}
+
+	// NTP の答えが届くまで実時間を待ちながらフレームを進め、そのあと 1 秒進める
+	public static void Settle()
+	{
+		NtpTimeManager gcNT = GameObject.Find("Manager").GetComponent<NtpTimeManager>();
+		FieldInfo fi = typeof(NtpTimeManager).GetField("threadRunning", BindingFlags.NonPublic | BindingFlags.Instance);
+		for (int i = 0; i < 300 && (bool)fi.GetValue(gcNT); i++)
+		{
+			System.Threading.Thread.Sleep(10);
+			UnityHost.Step();
+		}
+		UnityHost.Wait(1f);
 	}
 
 	static GameObject Find(string strName)

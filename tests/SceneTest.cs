@@ -21,7 +21,7 @@ public abstract class SceneTest : IDisposable
 		UnityEngine.Random.InitState(1);
 		MainScene.Register(false);
 		UnityHost.LoadScene("MainScene");
-		UnityHost.Wait(1f);
+		Program.Settle();
 	}
 
 	// 例のコマンドを一行ずつ実行し、最後の出力を返す
@@ -45,7 +45,7 @@ public abstract class SceneTest : IDisposable
 	{
 		UnityHost.ApplicationQuit();
 		UnityHost.LoadScene("MainScene");
-		UnityHost.Wait(1f);
+		Program.Settle();
 	}
 
 	protected static GameMng Game => GameObject.Find("Manager").GetComponent<GameMng>();

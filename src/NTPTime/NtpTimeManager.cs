@@ -53,11 +53,6 @@ public class NtpTimeManager : MonoBehaviour
 	
 	private void OnApplicationQuit () 
 	{
-		if(thread != null && thread.IsAlive)
-		{
-			thread.Abort ();
-		}
-		
 		if(sock != null)
 		{
 			sock.Close();
@@ -109,11 +104,18 @@ public class NtpTimeManager : MonoBehaviour
 		}
 
 		byte[] data;
-		do
+		try
 		{
-			data = sock.Receive (ref ipAny);
+			do
+			{
+				data = sock.Receive (ref ipAny);
+			}
+			while (data == null || data.Length < 48);
 		}
-		while (data == null || data.Length < 48);
+		catch
+		{
+			return;
+		}
 
 		rcvData = data;
 		threadRunning = false;

@@ -11,6 +11,7 @@ public partial class GameMng : GamePropertyMng {
 
 	/**孵化時間チェック用のカウンタ＋＋*/
 	public void chkDecreaseEvoTime() {
+		int iKidID = 0;	//進化前のキッズID
 		//お世話のフラグが立っていない　＆＆　特殊キッズ　＆＆　通常のキッズだったら
 		if (
 			!PlayerPrefs.HasKey("DecreaseEvoTime" + iDecreaseEvoNo.ToString()) ||
@@ -46,6 +47,7 @@ public partial class GameMng : GamePropertyMng {
 			//現在時刻が完了時刻を過去するかどうか
 			if (dif.Seconds > 0 && dif.TotalHours >= 0 && gcPP.isCharaActive(iDecreaseEvoNo)) {
 				bDecreaseEvoFlg = true;
+				iKidID = S_CharaData[iDecreaseEvoNo-1].ID;
 				
 				//キャラカード出てたら消しとけ
 				if (S_CharaDetailPanel.goObj) {
@@ -108,11 +110,13 @@ public partial class GameMng : GamePropertyMng {
 		}//if
 
 		if (bEvoFlg) {
-			setLvUpEffect(tmpCharaData.ID);
+			setLvUpEffect(iKidID);
 		} else {
 			iDecreaseEvoNo ++;
 			if (iDecreaseEvoNo <= gcPP.iUserGrowMax && gcPP.isCharaActive(iDecreaseEvoNo)) {
 				chkDecreaseEvoTime();
+			} else {
+				iDecreaseEvoNo = 1;
 			}//if
 		}//if
 	}//chkDecreaseEvoTime

@@ -45,6 +45,7 @@ public class LoginBonusManager : MonoBehaviour
         if (gcPP.chkLoginDate() == true && gcGm.bEvoFlg == false)
         {
             gcPP.setLoginDayCnt();
+            gcPP.setLoginDate();
             int iDayCnt = gcPP.getLoginDayCnt();
 
             if (iDayCnt == 0)
@@ -72,7 +73,6 @@ public class LoginBonusManager : MonoBehaviour
 
             iGetNo = UnityEngine.Random.Range(0, j);
             gcPP.setLoginBonusArr(iRandomArr[iGetNo], true);
-            gcPP.setLoginDate();
 
             goLoginBonus = MyMethod.setInstantiate(gcGm.strCommonResPath + "LoginBonus");
             MyMethod.setParrent(ref goLoginBonus, ref gcGm.goPanel5, Vector3.one, Vector3.zero, "Under");

@@ -505,6 +505,7 @@ public partial class GameMng : GamePropertyMng
 		}
 
 		gcPP.setQuality( iQualityMax );
+		PlayerPrefs.DeleteKey( "DirtyEvoTime" );
 		setQualityText();
 		goLvUpBeforeWhite = MyLibrary.MyMethod.setInstantiate( strCommonResPath + "White" );
 		MyLibrary.MyMethod.setParrent( ref goLvUpBeforeWhite, ref goPanel5, Vector3.one, Vector3.zero, "Under" );
@@ -637,6 +638,11 @@ public partial class GameMng : GamePropertyMng
 	private void charaDie( int index )
 	{
 		gcPP.setCharaActive( index+1, (int) CHECK.OFF );
+		// 死んだフグの成長先・時刻と通知を残さない
+		gcPP.clearCharaData( index+1 );
+		PlayerPrefs.DeleteKey( "growEndTicks_" + (index+1).ToString() );
+		gcPush.cancelLocalPush( "hungry" + (index+1).ToString() );
+		gcPush.cancelLocalPush( "grow" + (index+1).ToString() );
 		TweenAlpha.Begin( S_ObjChara[ index ].goObjImgChara, 5f, 0f );
 		TweenAlpha	dieAlpha			= S_ObjChara[ index ].goObjImgChara.GetComponent<TweenAlpha>();
 		EventDelegate.Set( dieAlpha.onFinished, showDieMessage );
@@ -680,6 +686,7 @@ public partial class GameMng : GamePropertyMng
 			else
 			{
 				giveFlg = true;
+				iCreateCharaNo = 1;
 				setInitChara( ref S_CharaData[0], 1, false, 30 );
 				ctrlPopUpCommonText( "水槽にフグが1匹もいないので@新しいフグをもらいました。" );
 				goCommonText.transform.FindChild("OK").gameObject.GetComponent<BtnMng>().strFuncName = "showNewCharaPlate";

@@ -658,7 +658,6 @@ public class PPMng : MonoBehaviour
 		} else if(iQuality > 100){
 			iQuality = 100;
 		}
-		PlayerPrefs.DeleteKey("DirtyEvoTime");
 		PlayerPrefs.SetInt("iQuality", iQuality);
 		PlayerPrefs.Save();
 	}

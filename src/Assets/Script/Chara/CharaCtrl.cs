@@ -246,6 +246,7 @@ public class CharaCtrl : MonoBehaviour {
 			ObjChara.uisaObjImgChara.enabled = true;
 		}
 
+		EventDelegate.Set (ObjChara.twpObj.onFinished, setCharaObjTwpEnd);
 		ObjChara.twpObj.Play ();
 	}
 

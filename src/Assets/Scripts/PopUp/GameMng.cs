@@ -693,6 +693,7 @@ public partial class GameMng : GamePropertyMng {
 			return;
 		}
 
+		int iKidID				= S_CharaData[iDirtyEvoNo-1].ID;	//進化前のキッズID
 		long lCurMath			= gcNT.Date.Ticks;
 		DateTime dDtCur			= DateTime.FromBinary(lCurMath);
 
@@ -770,12 +771,14 @@ public partial class GameMng : GamePropertyMng {
 		}
 
 		if(bEvoFlg){
-			setLvUpEffect(tmpCharaData.ID);
+			setLvUpEffect(iKidID);
 		}else{
 			//次のキャラをチェック
 			iDirtyEvoNo++;
 			if(iDirtyEvoNo <= gcPP.iUserGrowMax && gcPP.isCharaActive(iDirtyEvoNo)){
 				chkDirtyEvoTime();					
+			}else{
+				iDirtyEvoNo = 1;	//次のチェックは1匹目から
 			}
 			
 		}

@@ -30,6 +30,10 @@ public class StoryOp : MonoBehaviour {
         goImage1 = goImages.transform.FindChild("Img1").gameObject;
         uisImage1 = goImage1.GetComponent<UISprite>();
         twaImage1 = goImage1.GetComponent<TweenAlpha>();
+        goText = gameObject.transform.FindChild("Text").gameObject;
+        uilText = goText.GetComponent<UILabel>();
+        goNextBtn = gameObject.transform.FindChild("NextBtn").gameObject;
+        bcNextBtn = goNextBtn.GetComponent<BoxCollider>();
     }//function Awake.
 
     // Use this for initialization

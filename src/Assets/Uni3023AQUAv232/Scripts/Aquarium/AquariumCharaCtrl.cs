@@ -107,6 +107,7 @@ public class AquariumCharaCtrl : MonoBehaviour
         
         
 		ObjChara.twpObj.enabled = true;
+		EventDelegate.Set(ObjChara.twpObj.onFinished, setCharaObjTwpEnd);
 		ObjChara.twpObj.Play ();
 	}
 	///キャラ移動終わった
