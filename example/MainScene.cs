@@ -19,7 +19,7 @@ public static class MainScene
 	static GameObject Blank(string name, GameObject parent, string tag = null)
 	{
 		GameObject go = UnityHost.Placeholder(name);
-		if (parent != null) go.transform.parent = parent.transform;
+		if (parent != null) go.transform.SetParent(parent.transform, false);
 		if (tag != null) go.tag = tag;
 		return go;
 	}
@@ -28,8 +28,9 @@ public static class MainScene
 	{
 		GameObject goRoot = new GameObject("UI Root");
 		goRoot.AddComponent<NGUIUtilScalableUIRoot>();
+		goRoot.transform.localScale = Vector3.one * (2f / 1136f);	// NGUI の UIRoot が縮める大きさ(画面の高さ 1136)
 		GameObject goCamera = new GameObject("Camera");
-		goCamera.transform.parent = goRoot.transform;
+		goCamera.transform.SetParent(goRoot.transform, false);
 		goCamera.tag = "MainCamera";
 		goCamera.AddComponent<Camera>();
 		GameObject[] goPanels = new GameObject[5];
