@@ -9,7 +9,7 @@ public class AquariumBookTest : SceneTest
 	static int GrowFish(System.Action<int> setup = null)
 	{
 		FinishTutorial();
-		long lNow = GameObject.Find("Manager").GetComponent<NtpTimeManager>().getNowMathTicks();
+		long lNow = Now;
 		PlayerPrefs.SetString("growEndTicks_1", (lNow - 30).ToString());
 		int iGrowID = PlayerPrefs.GetInt("GrowID_1");
 		setup?.Invoke(iGrowID);
@@ -33,7 +33,6 @@ public class AquariumBookTest : SceneTest
 
 	static void FinishGoodBye() => Run("CharaGrow1(Clone) goobByeFinish", "wait 2", "Manager returnEvoPart", "wait 3");
 
-	static string Label(string strPath) => GameObject.Find(strPath).GetComponent<UILabel>().text;
 
 	static int Price(int iID) => int.Parse(TextChange.Instance.getCharaDetail(iID - 1, 9));
 

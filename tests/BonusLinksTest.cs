@@ -14,7 +14,6 @@ public class BonusLinksTest : SceneTest
 		Run("Manager delStartUp");
 	}
 
-	static string Label(string strPath) => GameObject.Find(strPath).GetComponent<UILabel>().text;
 
 	[Fact]
 	public void BonusFishVideoGrantsTheDrawnRewardThroughTheSlot()

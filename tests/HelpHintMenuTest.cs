@@ -13,7 +13,6 @@ public class HelpHintMenuTest : SceneTest
 	}
 
 	static string Text(string strPath) => GameObject.Find(strPath).GetComponent<UILabel>().text;
-	static string Sprite(string strPath) => GameObject.Find(strPath).GetComponent<UISprite>().spriteName;
 	static bool Active(string strPath) => GameObject.Find(strPath) != null;
 	static bool Collider(string strPath) => GameObject.Find(strPath).GetComponent<BoxCollider>().enabled;
 	static bool[] Owned() => PlayerPrefsX.GetBoolArray("bLoginBonusArr");

@@ -5,8 +5,6 @@ using Xunit;
 
 public class OpeningTutorialTest : SceneTest
 {
-	static string Label(string strPath) => GameObject.Find(strPath).GetComponent<UILabel>().text;
-	static string Sprite(string strPath) => GameObject.Find(strPath).GetComponent<UISprite>().spriteName;
 	static NtpTimeManager Ntp => GameObject.Find("Manager").GetComponent<NtpTimeManager>();
 
 	[Fact]

@@ -48,6 +48,11 @@ public abstract class SceneTest : IDisposable
 		Program.Settle();
 	}
 
+	protected static string Label(string strPath) => GameObject.Find(strPath).GetComponent<UILabel>().text;
+	protected static string Sprite(string strPath) => GameObject.Find(strPath).GetComponent<UISprite>().spriteName;
+	// ゲームの時計(NTP)の今、秒
+	protected static long Now => GameObject.Find("Manager").GetComponent<NtpTimeManager>().getNowMathTicks();
+
 	protected static GameMng Game => GameObject.Find("Manager").GetComponent<GameMng>();
 
 	protected static void NoException() => Assert.Empty(UnityHost.Exceptions);

@@ -19,10 +19,8 @@ public class ShopFishingTest : SceneTest
 		Run("Manager delStartUp");
 	}
 
-	static long Now => GameObject.Find("Manager").GetComponent<NtpTimeManager>().getNowMathTicks();
 	static long Pref(string strKey) => long.Parse(PlayerPrefs.GetString(strKey));
 	static GameObject Find(string strPath) => GameObject.Find(strPath);
-	static string Label(string strPath) => Find(strPath).GetComponent<UILabel>().text;
 
 	[Fact]
 	public void InteriorBoughtForSevenDaysChangesTheWall()

@@ -11,9 +11,6 @@ public class TankTest : SceneTest
 		Run("Manager DestroyWarning", "Manager delLoginBonus");
 	}
 
-	static string Label(string strPath) => GameObject.Find(strPath).GetComponent<UILabel>().text;
-	static string Sprite(string strPath) => GameObject.Find(strPath).GetComponent<UISprite>().spriteName;
-	static long Now => GameObject.Find("Manager").GetComponent<NtpTimeManager>().getNowMathTicks();
 	static long Saved(string strKey) => Convert.ToInt64(PlayerPrefs.GetString(strKey));
 	static DateTime Fire(string strID) => LocalNotificationCenter.Pending[strID].FireDate;
 	static DateTime At(long lSeconds) => new DateTime(lSeconds * TimeSpan.TicksPerSecond);
