@@ -19,6 +19,7 @@ public static class Program
 		MainScene.Register(args.Contains("--debug"));
 		UnityHost.LoadScene("MainScene");
 		Settle();
+		UnityHost.Wait(2f);	// オープニングの最初の台詞まで
 		string strLine;
 		while ((strLine = Console.ReadLine()) != null)
 		{
