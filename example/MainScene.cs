@@ -39,7 +39,7 @@ public static class MainScene
 		Blank("WallDown", goRoot).transform.localPosition = new Vector3(0f, -250f, 0f);
 		Blank("WallRight", goRoot).transform.localPosition = new Vector3(250f, 0f, 0f);
 		Blank("WallLeft", goRoot).transform.localPosition = new Vector3(-250f, 0f, 0f);
-		Blank("Header", goRoot, "Header");
+		Blank("Header", goRoot, "Header").transform.FindChild("Status/ClearMode").gameObject.SetActive(false);	// クリアモードは買うまで隠れている
 		Blank("Footer", goRoot, "Footer");
 		Blank("BtnSNS", goRoot, "BtnSNS");
 		GameObject goBubble = Blank("BubbleParticle", goRoot);
