@@ -18,7 +18,6 @@ namespace UnityEngine
 			return r is IEnumerator e ? Coroutines.Start(this, e, methodName) : null;
 		}
 		public void StopCoroutine(string methodName) { Coroutines.Stop(this, c => c.methodName == methodName); }
-		public void StopAllCoroutines() { Coroutines.Stop(this, c => true); }
 
 		public void Invoke(string methodName, float time) { UnityHost.AddInvoke(this, methodName, time); }
 		public void CancelInvoke() { UnityHost.CancelInvoke(this, null); }

@@ -48,7 +48,6 @@ namespace UnityEngine
 			get { return parentField == null ? localRotation : parentField.rotation * localRotation; }
 			set { localRotation = parentField == null ? value : Quaternion.Inverse(parentField.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return parentField == null ? localScale : Vector3.Scale(parentField.lossyScale, localScale); } }
 
 		public Vector3 TransformPoint(Vector3 p)

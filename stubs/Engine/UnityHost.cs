@@ -25,7 +25,6 @@ namespace UnityEngine
 
 		public static List<Exception> Exceptions { get { return exceptions; } }
 		public static List<string> OpenedUrls { get; } = new List<string>();
-		public static IEnumerable<GameObject> RootObjects { get { lock (Sync) return objects.FindAll(g => g.transform.parent == null); } }
 
 		public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 		public static void RegisterPrefab(string path, string tag, params Type[] scripts) { prefabs[path] = (tag, scripts); }
