@@ -13,6 +13,15 @@ public static class MainScene
 		UnityHost.RegisterPrefab("Aquarium/AquariumMain", null, typeof(Aquarium));
 		UnityHost.RegisterPrefab("Game/Book/BookList", null, typeof(BookList));
 		UnityHost.RegisterPrefab("Common/Hint", "Hint", typeof(Hint));
+		// フグのプレハブ: ImgChara のボタンの引数と、アニメーションクリップの終わりのイベント(絵がないので長さは仮に 1 秒)
+		for (int n = 1; n <= 3; n++)
+		{
+			string[] strArrArg = { "1", n.ToString() };
+			foreach (string strPrefab in new[] { "Game/Chara/Chara", "Game/Chara/CharaGrow" })
+				UnityHost.RegisterPrefab(strPrefab + n, go => go.transform.FindChild("ImgChara").GetComponent<BtnMng>().strArrArg = strArrArg);
+		}
+		UnityHost.RegisterClip("BackStrokeAnimation", 1f, "endBackStoroke");
+		UnityHost.RegisterClip("GoodByeMove", 1f, "goobByeFinish");
 		UnityHost.RegisterScene("MainScene", Build);
 	}
 
@@ -39,7 +48,9 @@ public static class MainScene
 		Blank("WallDown", goRoot).transform.localPosition = new Vector3(0f, -250f, 0f);
 		Blank("WallRight", goRoot).transform.localPosition = new Vector3(250f, 0f, 0f);
 		Blank("WallLeft", goRoot).transform.localPosition = new Vector3(-250f, 0f, 0f);
-		Blank("Header", goRoot, "Header").transform.FindChild("Status/ClearMode").gameObject.SetActive(false);	// クリアモードは買うまで隠れている
+		Transform tfClearMode = Blank("Header", goRoot, "Header").transform.FindChild("Status/ClearMode");
+		tfClearMode.gameObject.SetActive(false);	// クリアモードは買うまで隠れている
+		tfClearMode.FindChild("ClearModeBg").GetComponent<BtnMng>().strFuncName = "changeClearMode";	// スイッチのボタン(引数はコードが入れる)
 		Blank("Footer", goRoot, "Footer");
 		Blank("BtnSNS", goRoot, "BtnSNS");
 		GameObject goBubble = Blank("BubbleParticle", goRoot);

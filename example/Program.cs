@@ -62,11 +62,19 @@ public static class Program
 			UIInput.current = input;
 			break;
 		default:
+			if (Refused(strArrWord[1])) throw new InvalidOperationException(strArrWord[1] + " is not sent by a player's tap");
 			Send(Find(strArrWord[0]), strArrWord[1], strArrWord.Skip(2).ToArray());
 			break;
 		}
 		UnityHost.Step();
 		return "";
+	}
+
+	// プレイヤーのタップが送らないメッセージ: ストアの購入通知、ストアを通らない課金アイテム、タップで送るクリアモードのスイッチ、デバッグ版のボタン
+	static bool Refused(string strMethod)
+	{
+		if (strMethod == "getRealMoneyItem" || strMethod == "debugClearMode" || strMethod == "changeClearMode") return true;
+		return !MainScene.bDebug && new[] { "debug", "Debug", "bebug" }.Any(s => strMethod.StartsWith(s, StringComparison.Ordinal));
 	}
 
 	// NTP の答えが届くまで実時間を待ちながらフレームを進め、そのあと 1 秒進める
@@ -109,7 +117,7 @@ public static class Program
 		go.SendMessage(strMethod, strArrArg);
 	}
 
-	// 画面: UI Root の下のアクティブなオブジェクトと、そのラベルの文字とスプライト名
+	// 画面: UI Root の下のアクティブなオブジェクトと、そのラベルの文字とスプライト名、切られたコライダーは (off)
 	public static string Show()
 	{
 		StringBuilder sb = new StringBuilder();
@@ -126,6 +134,7 @@ public static class Program
 		if (uil != null && uil.enabled && !string.IsNullOrEmpty(uil.text)) sb.Append(" \"").Append(uil.text.Replace("\n", "\\n")).Append('"');
 		UISprite uis = tf.gameObject.GetComponents<UISprite>().FirstOrDefault();
 		if (uis != null && uis.enabled && !string.IsNullOrEmpty(uis.spriteName)) sb.Append(" [").Append(uis.spriteName).Append(']');
+		if (tf.gameObject.GetComponents<BoxCollider>().Any(bc => !bc.enabled)) sb.Append(" (off)");
 		sb.Append('\n');
 		for (int i = 0; i < tf.childCount; i++) Show(tf.GetChild(i), iDepth + 1, sb);
 	}

@@ -31,7 +31,7 @@ public class AquariumBookTest : SceneTest
 
 	static void SendFish() => Run("Manager ctrlPopUpCharaDetail 1 1", "Manager goAquarium", "wait 4");
 
-	static void FinishGoodBye() => Run("CharaGrow1(Clone) goobByeFinish", "wait 2", "Manager returnEvoPart", "wait 3");
+	static void FinishGoodBye() => Run("wait 2", "Manager returnEvoPart", "wait 3");
 
 
 	static int Price(int iID) => int.Parse(TextChange.Instance.getCharaDetail(iID - 1, 9));
@@ -50,7 +50,7 @@ public class AquariumBookTest : SceneTest
 		Assert.Equal(strName, strArrRec[5]);
 		Assert.Equal(iMoney + Price(iID), PlayerPrefs.GetInt("Money"));
 		Assert.True(PlayerPrefsX.GetBoolArray("bBookDataArr")[iID - 1]);
-		Run("CharaGrow1(Clone) goobByeFinish", "wait 2");
+		Run("wait 2");
 		Assert.Equal(strName, Label("GoodByeResult(Clone)/Detail/Record/Name"));
 		Assert.Equal(Price(iID).ToString(), Label("GoodByeResult(Clone)/Detail/Price"));
 		Run("Manager returnEvoPart", "wait 3");

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -20,7 +21,7 @@ public class BonusLinksTest : SceneTest
 	{
 		StartSavedGame();
 		var kinds = new HashSet<string>();
-		for (int iRound = 0; iRound < 12 && kinds.Count < 2; iRound++)
+		for (int iRound = 0; iRound < 30 && kinds.Count < 2; iRound++)
 		{
 			Run("wait 185");
 			Assert.True(Game.S_ObjBonusChara.goObj);
@@ -171,13 +172,12 @@ public class BonusLinksTest : SceneTest
 		Assert.Null(GameObject.Find("DebugBtns"));
 		int iMoney = PlayerPrefs.GetInt("Money"), iTicket = PlayerPrefs.GetInt("iTicketNum"), iQuality = PlayerPrefs.GetInt("iQuality");
 		Run("Manager debugMoney", "Manager debugTicket", "Manager debugSetDirty", "Manager debugEndingBefore", "Manager bebugSetAquarium",
-			"Manager debugClearMode", "Manager debugPurchaseOFF", "Manager debugCharaEvoEnd 1", "wait 2", "Manager debugExecEvo", "wait 10");
+			"Manager debugPurchaseOFF", "Manager debugCharaEvoEnd 1", "wait 2", "Manager debugExecEvo", "wait 10");
 		Assert.Equal((iMoney + 1000).ToString(), Label("MoneyTxt"));
 		Assert.Equal(iTicket + 1, PlayerPrefs.GetInt("iTicketNum"));
 		Assert.Equal(iQuality - 1, PlayerPrefs.GetInt("iQuality"));
 		Assert.Equal("11110111111111111111111111111", PlayerPrefs.GetString("bBookDataArr"));
 		Assert.Equal(6, PlayerPrefs.GetString("AquariumData_0").Split('|').Length);
-		Assert.Equal(1, PlayerPrefs.GetInt("isDirtyAndHungerLong"));
 		Assert.Equal("0000000", PlayerPrefs.GetString("bPurchaseArr"));
 		Assert.NotNull(GameObject.Find("LvUpResult(Clone)"));
 		GameObject.Find("Manager").GetComponent<AppMng>().DebugInit();
@@ -191,6 +191,7 @@ public class BonusLinksTest : SceneTest
 		StartSavedGame();
 		Assert.Null(GameObject.Find("DebugOpen"));
 		Assert.Null(GameObject.Find("Chara1(Clone)/Number(Clone)"));
+		Assert.Throws<InvalidOperationException>(() => Run("Manager debugMoney"));
 		GameObject.Find("Manager").GetComponent<AppMng>().DebugInit();
 		GameObject.Find("Manager").GetComponent<AppMng>().DebugSet();
 		Assert.True(PlayerPrefs.HasKey("Opening"));
@@ -221,15 +222,14 @@ public class BonusLinksTest : SceneTest
 		StartSavedGame();
 		GameObject goChara = GameObject.Find("Chara1(Clone)");
 		var targets = new HashSet<Vector3>();
+		int iAfterBackStroke = 0;
 		for (int i = 0; i < 185; i++)
 		{
-			int iPlayed = goChara.GetComponent<Animation>().played.Count;
 			Run("wait 1");
-			// 背泳ぎのクリップの終わりのイベント
-			if (goChara.GetComponent<Animation>().played.Count > iPlayed) Run("wait 2", "Chara1(Clone) endBackStoroke");
-			targets.Add(goChara.GetComponent<TweenPosition>().to);
+			if (targets.Add(goChara.GetComponent<TweenPosition>().to) && goChara.GetComponent<Animation>().played.Contains("BackStrokeAnimation")) iAfterBackStroke++;
 		}
 		Assert.True(targets.Count >= 10);
+		Assert.True(iAfterBackStroke >= 3);	// 背泳ぎのクリップは終わりのイベントで泳ぎに戻る
 		Assert.All(targets, v => Assert.InRange(v.x, -250f, 250f));
 		GameObject goBonus = Game.S_ObjBonusChara.goObj;
 		var bonusTargets = new HashSet<Vector3>();

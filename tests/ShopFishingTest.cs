@@ -91,8 +91,13 @@ public class ShopFishingTest : SceneTest
 			Run("Manager purchase 2 " + n, "Manager changeShopDetail plus 2");
 		}
 		Assert.Equal(new List<string> { "item1", "item2", "item3", "item4", "item5", "item6" }, CompleteProject.PurchaseM.Instance.Requests);
+		// 例の入力はストアの購入通知もクリアモードも送れない
+		foreach (string strLine in new[] { "Manager getRealMoneyItem 3", "Manager debugClearMode", "Manager changeClearMode 1" })
+			Assert.Throws<InvalidOperationException>(() => Run(strLine));
 		Assert.Equal("0000000", PlayerPrefs.GetString("bPurchaseArr").Substring(0, 7));
 		Assert.Equal(0, PlayerPrefs.GetInt("isDirtyAndHungerLong"));
+		Assert.Equal(0.5f, Game.decreaseInterval);
+		Assert.Equal(1.6f, Game.fDtiryTime, 3);
 		Assert.True(AdsManager.instance.AdsView);
 		NoException();
 	}
@@ -206,7 +211,7 @@ public class ShopFishingTest : SceneTest
 		Assert.Equal(3.2f, Game.fDtiryTime, 3);
 		Assert.Equal(Pref("QualityTime") + (long)(3600 * 3.2f), Pref("sDirtyTime"));
 		Assert.Equal(Pref("CharaDecreaseTime1") + 3600, Pref("foodTime1"));
-		Run("Manager changeClearMode 0");
+		Run("tap Header/Status/ClearMode/ClearModeBg");
 		Assert.Equal(0.5f, Game.decreaseInterval);
 		Assert.Equal(1.6f, Game.fDtiryTime, 3);
 		Assert.Equal(Pref("QualityTime") + (long)(3600 * 1.6f), Pref("sDirtyTime"));
@@ -214,7 +219,7 @@ public class ShopFishingTest : SceneTest
 		Assert.Equal(0, PlayerPrefs.GetInt("isDirtyAndHungerLong"));
 		Assert.NotNull(Find("Header/Status/ClearMode/ClearModeBtnOff"));
 		Assert.Null(Find("Header/Status/ClearMode/ClearModeBtnOn"));
-		Run("Manager changeClearMode 1");
+		Run("tap Header/Status/ClearMode/ClearModeBg");
 		Relaunch();	// 次の起動でも2倍
 		Assert.Equal(1.0f, Game.decreaseInterval);
 		Assert.Equal(3.2f, Game.fDtiryTime, 3);

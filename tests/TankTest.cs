@@ -36,7 +36,7 @@ public class TankTest : SceneTest
 		Run("Manager delStartUp", "Manager ctrlPopUpFood 1 3");
 		Assert.Equal("window_food3", Sprite("FoodPanel(Clone)/FoodImg"));
 		Assert.True(GameObject.Find("FoodPanel(Clone)/Use").GetComponent<BoxCollider>().enabled);
-		Run("Manager selectFoodChara", "Manager giveFood 1 1", "wait 0.5");
+		Run("Manager selectFoodChara", "tap Chara1(Clone)/ImgChara", "wait 0.5");
 		Assert.Equal("food3_1", Sprite("Food1(Clone)"));
 		Assert.Equal(100f, PlayerPrefs.GetFloat("Manpuku1"));
 		Assert.Equal(800, PlayerPrefs.GetInt("Money"));
@@ -98,7 +98,7 @@ public class TankTest : SceneTest
 	public void DetailShowsTheFishAndItsMood()
 	{
 		PlayerPrefs.SetFloat("Manpuku1", 60f);
-		Run("Manager ctrlPopUpCharaDetail 1 1");
+		Run("tap Chara1(Clone)/ImgChara");
 		Assert.Equal("こフグ（まる）", Label("CharaDetail(Clone)/Kind"));
 		Assert.Equal("window_rare1", Sprite("CharaDetail(Clone)/Rare"));
 		Assert.Equal(PlayerPrefs.GetString("Name1"), Label("CharaDetail(Clone)/Name"));

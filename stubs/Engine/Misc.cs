@@ -84,8 +84,9 @@ namespace UnityEngine
 		public readonly List<string> played = new List<string>();
 		string playing;
 		public bool isPlaying { get { return playing != null; } }
-		public bool Play(string animation) { played.Add(animation); playing = animation; return true; }
-		public void Stop(string name) { if (playing == name) playing = null; }
+		public bool Play(string animation) { played.Add(animation); playing = animation; UnityHost.PlayClip(this, animation); return true; }
+		public void Stop(string name) { if (playing == name) { playing = null; UnityHost.PlayClip(this, null); } }
+		internal void End() { playing = null; }
 	}
 
 	public class ParticleSystem : Component

@@ -29,6 +29,7 @@ namespace UnityEngine
 					{
 						if (p.tag != null) go.tag = p.tag;
 						foreach (Type s in p.scripts) go.AddComponent(s);
+						p.data?.Invoke(go);
 					}
 					o = go;
 				}

@@ -19,15 +19,21 @@ namespace UnityEngine
 		static readonly List<(Object obj, double due)> delayed = new List<(Object, double)>();
 		class Invocation { public MonoBehaviour owner; public string name; public double due; }
 		static readonly List<Invocation> invokes = new List<Invocation>();
+		static readonly Dictionary<string, (float length, string message)> clips = new Dictionary<string, (float, string)>();
+		static readonly List<(Animation anim, string message, double due)> clipEnds = new List<(Animation, string, double)>();
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-		internal static readonly Dictionary<string, (string tag, Type[] scripts)> prefabs = new Dictionary<string, (string, Type[])>();
+		internal static readonly Dictionary<string, (string tag, Type[] scripts, Action<GameObject> data)> prefabs = new Dictionary<string, (string, Type[], Action<GameObject>)>();
 		static readonly List<Exception> exceptions = new List<Exception>();
 
 		public static List<Exception> Exceptions { get { return exceptions; } }
 		public static List<string> OpenedUrls { get; } = new List<string>();
 
 		public static void RegisterScene(string name, Action build) { scenes[name] = build; }
-		public static void RegisterPrefab(string path, string tag, params Type[] scripts) { prefabs[path] = (tag, scripts); }
+		public static void RegisterPrefab(string path, string tag, params Type[] scripts) { prefabs[path] = (tag, scripts, null); }
+		// The prefab's inspector data, written on the loaded prefab.
+		public static void RegisterPrefab(string path, Action<GameObject> data) { prefabs[path] = (null, new Type[0], data); }
+		// An animation clip: its length, and the message its end event sends to the playing object.
+		public static void RegisterClip(string name, float length, string endMessage) { clips[name] = (length, endMessage); }
 		public static void SetPrefsPath(string path) { PlayerPrefs.Open(path); }
 
 		// A blank placeholder object in the scene (children and components appear when the code asks for them).
@@ -65,7 +71,7 @@ namespace UnityEngine
 			lock (Sync)
 			{
 				foreach (GameObject g in objects.ToArray()) if (g.transform.parent == null) DestroyNow(g);
-				objects.Clear(); scripts.Clear(); toDestroy.Clear(); delayed.Clear(); invokes.Clear();
+				objects.Clear(); scripts.Clear(); toDestroy.Clear(); delayed.Clear(); invokes.Clear(); clipEnds.Clear();
 				Coroutines.running.Clear();
 				pendingScene = null;
 				frame = 0; time = 0; realtime = 0;
@@ -104,6 +110,14 @@ namespace UnityEngine
 						MethodInfo m = Messages.Find(i.owner.GetType(), i.name, Messages.NoArg);
 						if (m == null) Error("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.name + " couldn't be called.");
 						else Messages.Call(i.owner, m, null);
+					}
+					foreach (var e in clipEnds.ToArray())
+					{
+						if (e.anim.destroyed) { clipEnds.Remove(e); continue; }
+						if (time < e.due - 1e-5) continue;
+						clipEnds.Remove(e);
+						e.anim.End();
+						e.anim.gameObject.SendMessage(e.message);
 					}
 					foreach (var d in delayed.ToArray())
 						if (time >= d.due - 1e-5) { delayed.Remove(d); toDestroy.Add(d.obj); }
@@ -239,6 +253,16 @@ namespace UnityEngine
 		internal static bool IsInvoking(MonoBehaviour owner, string name)
 		{
 			lock (Sync) return invokes.Exists(i => i.owner == (object)owner && (name == null || i.name == name));
+		}
+
+		// Animation clips: a play replaces the object's clip before its end event; null stops it
+		internal static void PlayClip(Animation anim, string name)
+		{
+			lock (Sync)
+			{
+				clipEnds.RemoveAll(e => e.anim == (object)anim);
+				if (name != null && clips.TryGetValue(name, out var clip)) clipEnds.Add((anim, clip.message, time + clip.length));
+			}
 		}
 
 		// Logged script errors

@@ -1,5 +1,6 @@
-// Stand-in for the ad plug-in's AdsManager (banner, native, interstitial, wall and icon ads): records what would show, for FuguKit's headless run.
+// Stand-in for the ad plug-in's AdsManager (banner, native, interstitial, wall and icon ads): records what would show and prints the interstitials and the wall, for FuguKit's headless run.
 using System.Collections.Generic;
+using UnityEngine;
 
 public class AdsManager
 {
@@ -36,11 +37,11 @@ public class AdsManager
 
 	public void ctrlShowInters(bool show, float arg)
 	{
-		if (show && AdsView) Interstitials.Add(arg);
+		if (show && AdsView) { Interstitials.Add(arg); Debug.Log("[Ads] interstitial"); }
 	}
 
 	public void ctrlShowWall()
 	{
-		if (AdsView) WallsOpened++;
+		if (AdsView) { WallsOpened++; Debug.Log("[Ads] ad wall"); }
 	}
 }

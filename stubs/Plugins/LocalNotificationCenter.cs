@@ -1,6 +1,7 @@
-// Stand-in for the device's local notification centre (schedule, cancel, list by id), for FuguKit's headless run.
+// Stand-in for the device's local notification centre (schedule, cancel, list by id; prints each schedule and cancel), for FuguKit's headless run.
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 public class LocalNotification
 {
@@ -18,9 +19,13 @@ public static class LocalNotificationCenter
 	public static void Schedule(string id, string message, DateTime fireDate)
 	{
 		pending[id] = new LocalNotification { Id = id, Message = message, FireDate = fireDate };
+		Debug.Log("[Notification] " + id + " at " + fireDate.ToString("yyyy-MM-dd HH:mm:ss"));
 	}
 
-	public static void Cancel(string id) { pending.Remove(id); }
+	public static void Cancel(string id)
+	{
+		if (pending.Remove(id)) Debug.Log("[Notification] " + id + " cancelled");
+	}
 
 	public static void Clear() { pending.Clear(); }
 }
