@@ -108,6 +108,7 @@ public partial class GameMng : GamePropertyMng
         goMainteConfirm = MyMethod.setInstantiate("Shop/MainteConfirm");
         MyMethod.setParrent(ref goMainteConfirm, ref goPanel5, Vector3.one, Vector3.zero, "Under");
         goMainteConfirm.transform.FindChild("Yes").gameObject.GetComponent<BtnMng>().strArrArg[0] = strArrPara[0];
+        goMainteConfirm.transform.FindChild("Yes").gameObject.SetActive(gcPP.iHaveMoney >= iItemMaintePrice); //お金が足りなければYesなし
     }
 
     /// <summary>

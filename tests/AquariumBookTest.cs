@@ -150,6 +150,12 @@ public class AquariumBookTest : SceneTest
 		// 3 ページ目はもうない: 2 ページ目の 3 件、次へは押せない
 		Assert.Equal("rec6", Label("AquariumRecord(Clone)/Grid/Record3/Name"));
 		Assert.False(GameObject.Find("AquariumRecord(Clone)/Right").GetComponent<BoxCollider>().enabled);
+		// 残った 6 匹はまた泳ぐ
+		Vector3[] Places() => Enumerable.Range(0, tfAquarium.childCount).Select(i => tfAquarium.GetChild(i)).Where(tf => tf.name == "CharaGrow(Clone)").Select(tf => tf.localPosition).ToArray();
+		Vector3[] v3ArrBefore = Places();
+		Run("wait 5");
+		Assert.Equal(6, v3ArrBefore.Length);
+		Assert.All(v3ArrBefore.Zip(Places()), p => Assert.NotEqual(p.First.x, p.Second.x));
 		Run("tap CommonText(Clone)/OK", "Manager destroyAquarium", "wait 1");
 		Assert.Null(GameObject.Find("CommonText(Clone)"));
 		Assert.Null(GameObject.Find("AquariumMain(Clone)"));

@@ -88,7 +88,9 @@ public class BonusLinksTest : SceneTest
 	{
 		StartSavedGame();
 		int iMoney = PlayerPrefs.GetInt("Money");
-		Run("wait 185", "Manager tapBonusChara", "Manager delMoviePanel " + strArg, "wait 10");
+		Run("wait 185", "Manager tapBonusChara", "Manager buttonColliderOnOff False");
+		Assert.False(GameObject.Find("MoviePanel(Clone)").GetComponent<BoxCollider>().enabled);
+		Run("Manager delMoviePanel " + strArg, "wait 10");
 		Assert.Null(GameObject.Find("MoviePanel(Clone)"));
 		Assert.Equal(bFishStays, (bool)Game.S_ObjBonusChara.goObj);
 		Assert.Equal(0, GameObject.Find("Manager").GetComponent<AdfurikunMovieRewardUtility>().MoviesPlayed);

@@ -1,4 +1,6 @@
 using System;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -101,13 +103,17 @@ public class OpeningTutorialTest : SceneTest
 		NoException();
 	}
 
-	[Fact]
-	public void UnresolvableNtpServerShowsTheWarning()
+	// 名前が引けない、または答えない(受けるだけで黙っている)サーバー
+	[Theory]
+	[InlineData("fugukit.invalid")]
+	[InlineData("127.0.0.3")]
+	public void UnresolvableOrSilentNtpServerShowsTheWarning(string strServer)
 	{
+		using UdpClient udpSilent = new UdpClient(new IPEndPoint(IPAddress.Parse("127.0.0.3"), 123));
 		Run("Manager endOPStory", "wait 1");
-		Ntp.strServer = "fugukit.invalid";
+		Ntp.strServer = strServer;
 		Run("pause", "resume");
-		for (int i = 0; i < 50 && GameObject.Find("CommonText(Clone)") == null; i++) Thread.Sleep(100);
+		for (int i = 0; i < 50 && GameObject.Find("CommonText(Clone)") == null; i++) { Thread.Sleep(100); UnityHost.Step(); }
 		Assert.StartsWith("通信をONにして", Label("CommonText(Clone)/Text"));
 		NoException();
 	}

@@ -56,13 +56,17 @@ public class ShopFishingTest : SceneTest
 		NoException();
 	}
 
-	[Fact]
-	public void ExpiredInteriorNeedsMaintenance()
+	// メンテ費用は1000: 足りなければ Yes がない
+	[Theory]
+	[InlineData(6500)]
+	[InlineData(999)]
+	public void ExpiredInteriorNeedsMaintenance(int iMoney)
 	{
 		StartWith(7500, 0);
 		Run("Manager ctrlPopUpShopMain", "Manager ctrlPopUpItem 1 1", "Manager changeShopDetail plus 1",
 			"Manager buyConfirm 1 2", "Manager buyShopItem 1 2", "wait 4", "Manager delBuyConfirm", "Manager ctrlPopUpItem 0 1", "wait 1", "Manager DestroyShopMain");
 		PlayerPrefs.SetString("ItemLimit_2", (Now - 60).ToString());	// 7日が過ぎた
+		PlayerPrefs.SetInt("Money", iMoney);
 		Relaunch();
 		Run("Manager delStartUp", "wait 10");
 		Assert.Equal(1, PlayerPrefs.GetInt("iUseBg"));	// 壁は元に戻る
@@ -71,7 +75,15 @@ public class ShopFishingTest : SceneTest
 		Assert.NotNull(Find("Shop1(Clone)/Maintenance/MaintenanceBtn"));
 		Assert.Equal("shop_interior_buy2", Find("Shop1(Clone)/Buy").GetComponent<UISprite>().spriteName);
 		Assert.Null(Find("Shop1(Clone)/UseBtn"));
-		Run("Manager confitmMaintenance 2", "Manager execMaintenance 2");
+		Run("Manager confitmMaintenance 2");
+		Assert.Equal(iMoney >= 1000, Find("MainteConfirm(Clone)/Yes") != null);
+		if (iMoney < 1000)
+		{
+			Assert.True(Pref("ItemLimit_2") < Now);
+			NoException();
+			return;
+		}
+		Run("Manager execMaintenance 2");
 		Assert.Equal(5500, PlayerPrefs.GetInt("Money"));
 		Assert.InRange(Pref("ItemLimit_2") - Now, lWeek - 10, lWeek);
 		Assert.Equal(Pref("ItemLimit_2") * TimeSpan.TicksPerSecond, LocalNotificationCenter.Pending["ItemLimit_2"].FireDate.Ticks);

@@ -215,6 +215,26 @@ public class TankTest : SceneTest
 		NoException();
 	}
 
+	// 2 が空いていても 3 の空腹進化を見落とさない(3 匹は購入で)
+	[Fact]
+	public void HungerEvolutionLooksPastAnEmptySlot()
+	{
+		CompleteProject.PurchaseM.CompleteForTest(2);
+		UnityHost.Step();
+		foreach (string strKey in new[] { "Name", "startTime", "foodTime", "CharaDecreaseTime" }) PlayerPrefs.SetString(strKey + "3", PlayerPrefs.GetString(strKey + "1"));
+		PlayerPrefs.SetInt("Chara3Active", 1);
+		PlayerPrefs.SetInt("CharaID_3", 31);
+		PlayerPrefs.SetFloat("Manpuku3", 50f);
+		PlayerPrefs.SetString("DecreaseEvoTime1", (Now + 3600).ToString());	// 1 はまだ
+		Ago("DecreaseEvoTime3", 0);
+		Relaunch();
+		Run("wait 7");
+		Assert.InRange(PlayerPrefs.GetInt("CharaID_3"), 28, 29);
+		Assert.Equal(TextChange.Instance.getCharaDetail(PlayerPrefs.GetInt("CharaID_3") - 1, 1), Label("LvUpResult(Clone)/Mongon"));
+		Assert.Equal(30, PlayerPrefs.GetInt("CharaID_1"));
+		NoException();
+	}
+
 	[Fact]
 	public void DeadFishIsReplacedByANamedKid()
 	{

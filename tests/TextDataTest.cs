@@ -21,6 +21,15 @@ public class TextDataTest : SceneTest
 		}
 	}
 
+	// 後の行の列が多くても、最後に改行がなくても読む
+	[Fact]
+	public void CsvTakesTheWidestLineAndTheLastLine()
+	{
+		string[,] sText = MyLibrary_CSVLoad.MyCSVLoad.CSVLoad(new UnityEngine.TextAsset("1,a\n2,b,c"));
+		Assert.Equal("c", sText[1, 2]);
+		Assert.Equal("2", sText[1, 0]);
+	}
+
 	[Fact]
 	public void HintHelpAndRewardTablesHaveTheRowsTheCodeCounts()
 	{

@@ -19,7 +19,7 @@ public class NtpTimeManager : MonoBehaviour
 	volatile bool  threadRunning;
 	byte[]         rcvData;
 
-	bool bThredEnd = false;	
+	volatile bool bThredEnd = false;	
 
 	private GameMng gmMng;
 	private GameObject goWarning = null;	//通信異常
@@ -77,17 +77,19 @@ public class NtpTimeManager : MonoBehaviour
 	public void SyncDate()
 	{
 		threadRunning = true;
+		bThredEnd = false;
 		
 		thread = new Thread(Request);
 		thread.Start();
 		
-		StartCoroutine(WaitForRequest());
+		StartCoroutine("WaitForRequest");
 	}
 
 	private void Request()
 	{
 		ipAny = new IPEndPoint (IPAddress.Any, 123);
 		sock = new UdpClient();
+		sock.Client.ReceiveTimeout = 2000;	//答えがなければ2秒で諦める
 		byte[] sendData = new byte[48];
 		sendData[0] = 0x0B;
 		
@@ -98,8 +100,7 @@ public class NtpTimeManager : MonoBehaviour
 		}
 		catch
 		{
-			goWarning.SetActive(true);
-			bThredEnd = true;
+			bThredEnd = true;	//通信異常の表示はメインスレッドで
 			return;
 		}
 
@@ -114,6 +115,7 @@ public class NtpTimeManager : MonoBehaviour
 		}
 		catch
 		{
+			bThredEnd = true;
 			return;
 		}
 
@@ -123,7 +125,11 @@ public class NtpTimeManager : MonoBehaviour
 
 	private IEnumerator WaitForRequest()
 	{
-		while (threadRunning) yield return 0;
+		while (threadRunning)
+		{
+			if(bThredEnd){goWarning.SetActive(true); yield break;}	//通信異常
+			yield return 0;
+		}
 
 		// 受信した時間を記録。
 		rcvAppDate = Time.realtimeSinceStartup;

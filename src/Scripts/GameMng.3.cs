@@ -588,6 +588,7 @@ public partial class GameMng : GamePropertyMng
 	public void delBonusChara()
 	{
 		if (S_ObjBonusChara.goObj) {
+			CancelInvoke ("endBonusCharaMove");
 			AudioManager.instance._SE_Stop(new string[]{"Bonus"});
 			AudioManager.instance._SE_Destroy(new string[]{"Bonus"});
 			

@@ -45,7 +45,7 @@ public partial class GameMng : GamePropertyMng {
 			dif = nowDateTime - changeTime;
 			
 			//現在時刻が完了時刻を過去するかどうか
-			if (dif.Seconds > 0 && dif.TotalHours >= 0 && gcPP.isCharaActive(iDecreaseEvoNo)) {
+			if (dif.TotalSeconds > 0 && dif.TotalHours >= 0 && gcPP.isCharaActive(iDecreaseEvoNo)) {
 				bDecreaseEvoFlg = true;
 				iKidID = S_CharaData[iDecreaseEvoNo-1].ID;
 				
@@ -113,7 +113,7 @@ public partial class GameMng : GamePropertyMng {
 			setLvUpEffect(iKidID);
 		} else {
 			iDecreaseEvoNo ++;
-			if (iDecreaseEvoNo <= gcPP.iUserGrowMax && gcPP.isCharaActive(iDecreaseEvoNo)) {
+			if (iDecreaseEvoNo <= gcPP.iUserGrowMax) {
 				chkDecreaseEvoTime();
 			} else {
 				iDecreaseEvoNo = 1;
@@ -349,7 +349,7 @@ public partial class GameMng : GamePropertyMng {
 				}//for
 				
 				//今回のやつ
-				int tempNo = int.Parse(temp01Arr[UnityEngine.Random.Range(1, tempCount)]);
+				int tempNo = int.Parse(temp01Arr[UnityEngine.Random.Range(0, tempCount)]);
 				tmpCharaData.growID = tempNo;
 				//ちょっと進化時間の変動
 				
@@ -411,7 +411,7 @@ public partial class GameMng : GamePropertyMng {
 			dif = nowDateTime - changeTime;
 			
 			//現在時刻が完了時刻を過去するかどうか
-			if (dif.Seconds > 0 && (int)dif.TotalHours >= 0 && dif.Minutes >= 0) {
+			if (dif.TotalSeconds > 0 && (int)dif.TotalHours >= 0 && dif.Minutes >= 0) {
 				//キャラカード出てたら消しとけ
 				if (S_CharaDetailPanel.goObj) {
 					Destroy(S_CharaDetailPanel.goObj);

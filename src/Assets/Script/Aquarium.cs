@@ -387,6 +387,12 @@ public class Aquarium : MonoBehaviour
 			}
 		}
 
+		//削除でページが減った
+		if (iRecordPage > iRecordPageMax) {
+			goAquariumRecord.transform.FindChild ("PageDotGrid/Dot" + iRecordPage).gameObject.GetComponent<UISprite> ().spriteName = "bottom_point1";
+			iRecordPage = iRecordPageMax;
+		}
+
 		//左ボタン禁止チェック
 		if (iRecordPage == 1) {
 			bcLeftBtn.enabled = false;
@@ -495,6 +501,7 @@ public class Aquarium : MonoBehaviour
 		S_ObjChara = new MyLibrary.MyDataType.ObjCharaType[gcPP.iAquariumSaveNum];
 		S_CharaData = new MyLibrary.MyDataType.AquariumCharaData[gcPP.iAquariumSaveNum];
 		randomCharaDisplay ();
+		Invoke ("charaMove", 0.1f);
 
 
 		goAquariumRecord.transform.FindChild ("GetNum").gameObject.GetComponent<UILabel> ().text = gcPP.iAquariumSaveNum.ToString ();

@@ -693,7 +693,10 @@ public partial class GameMng : GamePropertyMng
 				createChara();
 			}
 		} 
-		setBgm( getNomarlBGMName(), true );
+		if( goShopMain == null )	// つりぼりを開いたならショップのBGMのまま
+		{
+			setBgm( getNomarlBGMName(), true );
+		}
 	}
 
 

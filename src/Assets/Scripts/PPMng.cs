@@ -527,7 +527,7 @@ public class PPMng : MonoBehaviour
 	}
 	
 	public string getCharaName(int iCharaNo){
-		return PlayerPrefs.GetString("CharaName_" + iCharaNo);
+		return PlayerPrefs.GetString("Name" + iCharaNo);
 	}
 
 	public int getCharaID(int iCharaNo){
@@ -565,7 +565,7 @@ public class PPMng : MonoBehaviour
 		if(iMax > gmMng.iTicketMax){
 			return;
 		}
-		PlayerPrefs.SetInt("iTicketNum", iMax + iPlusNum);
+		PlayerPrefs.SetInt("iTicketNum", Mathf.Min(iMax + iPlusNum, gmMng.iTicketMax));
 	}
 	
 	public int getTicketNum(){
@@ -720,12 +720,13 @@ public class PPMng : MonoBehaviour
 	}
 	
 	public void setPPHaveTicket(){
-		PlayerPrefs.SetInt("TicketNum",iTicketNum++);
+		getPPHaveTicket();	//保存された枚数に足す
+		PlayerPrefs.SetInt("iTicketNum",++iTicketNum);
 		PlayerPrefs.Save();
 	}
 
 	public void setPPHaveTicket(int iNum){
-		PlayerPrefs.SetInt("TicketNum",iNum);
+		PlayerPrefs.SetInt("iTicketNum",iNum);
 		iTicketNum = iNum;
 		PlayerPrefs.Save();
 	}
@@ -820,7 +821,7 @@ public class PPMng : MonoBehaviour
 
 	public void setFoodTime(int iCharaNo){
 		long MathTimeSave = gcNT.getNowMathTicks() + (long)(3600f * gmMng.decreaseInterval);
-		PlayerPrefs.SetString("foodTime" + iCharaNo, gcNT.getNowMathTicks().ToString());
+		PlayerPrefs.SetString("foodTime" + iCharaNo, MathTimeSave.ToString());
 		PlayerPrefs.Save();
 	}
 	

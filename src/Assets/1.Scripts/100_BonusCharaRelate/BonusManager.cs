@@ -97,6 +97,7 @@ public class BonusManager : MonoBehaviour
 		// ポップアップ出す
 		this.goMoviePanel = MyMethod.setInstantiate("BonusTime/MoviePanel");
 		MyMethod.setParrent(ref this.goMoviePanel, ref this.gcGm.goPanel4, Vector3.one, Vector3.zero, "Under");
+		this.boMoviePanel = this.goMoviePanel.GetComponent<BoxCollider>();
 
 		// タップしたので消しとく
 		this.gcGm.S_ObjBonusChara.goObj.transform.FindChild("ImgChara").gameObject.GetComponent<BoxCollider>().enabled = false;

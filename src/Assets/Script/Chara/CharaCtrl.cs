@@ -62,6 +62,7 @@ public class CharaCtrl : MonoBehaviour {
 
 		if(gcGame.bEndingEnd){
 			
+			startMove ();	//キャラのデータを取ってから(移動はしない)
 			setCharaIdol ();
 
 		} else {

@@ -43,7 +43,6 @@ namespace MyLibrary_CSVLoad
                 string[] row = SplitCsvLine(lines[i]);
 
                 cols = Mathf.Max(cols, row.Length);
-                break;
             }
 
             //１つ大きな配列、宣言時に要素0が実装されている
@@ -51,7 +50,7 @@ namespace MyLibrary_CSVLoad
             string[,] outText = new string[lines.Length + 1, cols];
 
             //データの書き込み
-            for (var l = 0; l < lines.Length - 1; l++)
+            for (var l = 0; l < lines.Length; l++)
             {
                 string[] row = SplitCsvLine(lines[l]);
 

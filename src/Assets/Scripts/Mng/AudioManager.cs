@@ -18,6 +18,7 @@ public class AudioManager : MonoBehaviour
 
 	// キー = "BGM/OP" "SE/eat" "VOICE/..."
 	Dictionary<string, AudioSource> dicSource = new Dictionary<string, AudioSource>();
+	Dictionary<AudioSource, float> dicFadeVol = new Dictionary<AudioSource, float>();	// フェードアウト中の音と、その前の音量
 	PPMng gcPP;
 	GameMng gcGame;
 
@@ -52,6 +53,7 @@ public class AudioManager : MonoBehaviour
 			asSource.clip	= Resources.Load<AudioClip>("Sound/" + strKind + "/" + strName);
 			dicSource[strKind + "/" + strName] = asSource;
 		}
+		dicFadeVol.Remove(asSource);	// 鳴らし直す音のフェードは止める
 		asSource.volume	= fVol;
 		asSource.loop	= bLoop;
 		return asSource;
@@ -73,6 +75,7 @@ public class AudioManager : MonoBehaviour
 			}
 			if (bFade)
 			{
+				dicFadeVol[asSource] = asSource.volume;
 				StartCoroutine(scFadeOut(asSource, bDestroy));
 			}
 			else
@@ -97,8 +100,14 @@ public class AudioManager : MonoBehaviour
 		{
 			asSource.volume = fStartVol * (1f - fTime / fFadeTime);
 			yield return null;
+			if (!dicFadeVol.ContainsKey(asSource))
+			{
+				yield break;	// 鳴らし直された
+			}
 		}
+		dicFadeVol.Remove(asSource);
 		asSource.Stop();
+		asSource.volume = fStartVol;	// 次に鳴らすときの音量
 		if (bDestroy)
 		{
 			Destroy(asSource);
@@ -121,6 +130,12 @@ public class AudioManager : MonoBehaviour
 		if (!isSoundOn() || !dicSource.TryGetValue("BGM/" + strName, out asSource))
 		{
 			return;
+		}
+		float fVol;
+		if (dicFadeVol.TryGetValue(asSource, out fVol))
+		{
+			dicFadeVol.Remove(asSource);	// フェード中なら止めて音量を戻す
+			asSource.volume = fVol;
 		}
 		asSource.Play();
 		strNowBGM = strName;

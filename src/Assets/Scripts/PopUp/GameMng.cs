@@ -614,7 +614,7 @@ public partial class GameMng : GamePropertyMng {
 
 					DebugLogger.Log("foodTime :: " + foodDt);
 
-					if (ts.Seconds > 0 && ts.TotalHours >= 0 ) {
+					if (ts.TotalSeconds > 0 && ts.TotalHours >= 0 ) {
 
 						float fTotalHours	= (int)ts.TotalHours;
 						if(fTotalHours < (0.5f)) {//30分未満だったら0.5
@@ -701,7 +701,7 @@ public partial class GameMng : GamePropertyMng {
 		DateTime dDtTarget		= DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("DirtyEvoTime")) * 10000000L);
 		ts2						= dDtCur - dDtTarget;
 
-		if (ts2.Seconds > 0 && ts2.TotalHours >= 0 && gcPP.isCharaActive(iDirtyEvoNo)){
+		if (ts2.TotalSeconds > 0 && ts2.TotalHours >= 0 && gcPP.isCharaActive(iDirtyEvoNo)){
 
 			bDirtyEvoFlg = true;
 
@@ -775,7 +775,7 @@ public partial class GameMng : GamePropertyMng {
 		}else{
 			//次のキャラをチェック
 			iDirtyEvoNo++;
-			if(iDirtyEvoNo <= gcPP.iUserGrowMax && gcPP.isCharaActive(iDirtyEvoNo)){
+			if(iDirtyEvoNo <= gcPP.iUserGrowMax){
 				chkDirtyEvoTime();					
 			}else{
 				iDirtyEvoNo = 1;	//次のチェックは1匹目から

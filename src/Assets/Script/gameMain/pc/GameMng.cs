@@ -182,6 +182,7 @@ public partial class GameMng : GamePropertyMng
 			S_FishingObjChara[i].uisObjImgMouth.depth = 176+i*2;
 			
 			yield return new WaitForSeconds(.1f);
+			if(goFishing == null){yield break;}	//準備中につりぼりが閉じられた
 			S_FishingObjChara[i].AquariumCharaScript.setCharaAutoMove(S_FishingObjChara[i]);
 		}
 		
@@ -354,7 +355,7 @@ public partial class GameMng : GamePropertyMng
 	
 	private void ctrlPopUpHelp(string[] strArg)
 	{
-		if(!popUpChk()){
+		if(S_Help.goObj == null && !popUpChk()){	//開いているヘルプのページ送りは通す
 			return;
 		}
 		offFoodSelectflg();

@@ -385,6 +385,7 @@ public class BookList : MonoBehaviour {
 				{
 					uisChara[i].enabled = false;
 					uilCharaName[i].enabled = false;
+					bcChara[i].enabled = false;
 					break;
 				}
 			}
