@@ -3,11 +3,7 @@ using System.Collections;
 using MyLibrary.MyDataType;
 using MyLibrary_CSVLoad;
 using System;
-using DorreVel;
 using MyLibrary;
-
-#if(!UNITY_EDITOR&&UNITY_IPHONE)
-#endif
 
 public partial class GameMng : GamePropertyMng
 {
