@@ -28,14 +28,14 @@ public class NtpTimeManager : MonoBehaviour
 
 	private void Awake()
 	{
-		gmMng = gameObject.GetComponent<global::GameMng>();
+		gmMng = gameObject.GetComponent<GameMng>();
  
 		//通信不可
 		goWarning = MyMethod.setInstantiate(gmMng.strCommonResPath + "CommonText");
         goWarning.SetActive(false);
         MyMethod.setParrent(ref goWarning, ref gmMng.goPanel5, Vector3.one, Vector3.zero, "Under");
         goWarning.transform.FindChild("Text").gameObject.GetComponent<UILabel>().text = "通信をONにしてアプリを再度起動してください。\r\nONになっている場合は、少し時間をおいてからもう一度起動してください。";
-        (goWarning.transform.FindChild("OK")).gameObject.SetActive(false);
+        goWarning.transform.FindChild("OK").gameObject.SetActive(false);
 
 		SyncDate();
 		StartCoroutine(ShowSyncDate());

@@ -204,7 +204,7 @@ public class Aquarium : MonoBehaviour
 		string[] strArrArg_Aquarium = gcPP.getAquariumData (iAquariumNo);
 
 		if (strArrArg [0] == "1") {
-			if (gcGm.bEnding || (bool)goDetailPanel) {
+			if (gcGm.bEnding || goDetailPanel) {
 				return;
 			}
 			goDetailPanel = MyLibrary.MyMethod.setInstantiate ("Aquarium/AquariumCharaDetail");

@@ -258,7 +258,7 @@ public partial class GameMng : GamePropertyMng {
 		
 		//親とポジションの大きさなど設定
 		MyLibrary.MyMethod.setParrent(ref goBgImg		, ref goParrent, Vector3.one,Vector3.zero,"Middle");
-		goBgImg.GetComponent<UISprite>().color = new Color32((byte)115,(byte)115,(byte)115,(byte)255);
+		goBgImg.GetComponent<UISprite>().color = new Color32(115,115,115,255);
 	}
 
 //=================================================================

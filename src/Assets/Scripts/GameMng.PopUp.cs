@@ -75,7 +75,7 @@ public partial class GameMng : GamePropertyMng
 				return;
 			}
 			
-			goMenu = (GameObject)MyMethod.setInstantiate(strCommonResPath + "Menu");
+			goMenu = MyMethod.setInstantiate(strCommonResPath + "Menu");
 			MyMethod.setParrent(ref goMenu, ref goPanel4, Vector3.one, Vector3.zero, "Under");
 
 			showInterS();
@@ -100,7 +100,7 @@ public partial class GameMng : GamePropertyMng
 	{
 		if(strArg[0] == "1")
 		{
-			goHint = (GameObject)MyMethod.setInstantiate(strCommonResPath + "Hint");
+			goHint = MyMethod.setInstantiate(strCommonResPath + "Hint");
 			MyMethod.setParrent(ref goHint, ref goPanel5, Vector3.one, Vector3.zero, "Under");
 			charaOnOff(false);
 			ObjOnOff(false);
@@ -142,7 +142,7 @@ public partial class GameMng : GamePropertyMng
 		//--START:BgImage隠し 2014.4.24
 		goShopMain.SetActive(false);
 		//--E.N.D
-		goFishing = (GameObject)MyMethod.setInstantiate("Shop/Fishing") ;
+		goFishing = MyMethod.setInstantiate("Shop/Fishing") ;
 		MyMethod.setParrent(ref goFishing, ref goPanel4, Vector3.one, Vector3.zero, "Under");
 		goFishing.transform.FindChild("TicketNum").gameObject.GetComponent<UILabel>().text = gcPP.getTicketNum().ToString();
 		S_FishingObjChara = new ObjCharaType[5];	//最大5体をここに入れる。
@@ -184,7 +184,7 @@ public partial class GameMng : GamePropertyMng
 		
 		if(gcPP.iUserGrowMax <= gcPP.getGrowNum())
 		{
-			goFishingMax = (GameObject)MyMethod.setInstantiate("Shop/FishingMax");
+			goFishingMax = MyMethod.setInstantiate("Shop/FishingMax");
 			MyMethod.setParrent(ref goFishingMax, ref goPanel5, Vector3.one, Vector3.zero, "Under");
 			
 			if(!gcPP.getPurchaseArr(2) && !gcPP.getPurchaseArr(4)){//FUGU_WAITとFUGU_MAXをチェック。両方してされていないときには、FUGU_SHOP購入導線を開く
@@ -229,7 +229,7 @@ public partial class GameMng : GamePropertyMng
 			goBubbleParticle.SetActive(false);
 			gcBM.setTimeAddFlg(false);
 			
-			goOption = (GameObject)MyMethod.setInstantiate(strCommonResPath + "Option");
+			goOption = MyMethod.setInstantiate(strCommonResPath + "Option");
 			MyMethod.setParrent(ref goOption, ref goPanel5, Vector3.one, Vector3.zero, "Under");
 			charaOnOff(false);
 			ObjOnOff(false);
@@ -343,7 +343,7 @@ public partial class GameMng : GamePropertyMng
 		AdsManager.instance.NendAdNative_View(false);
 		goBubbleParticle.SetActive(false);
 		gcBM.setTimeAddFlg(false);
-		goShopMain = (GameObject)MyMethod.setInstantiate("Shop/ShopMain");
+		goShopMain = MyMethod.setInstantiate("Shop/ShopMain");
 		MyMethod.setParrent(ref goShopMain, ref goPanel4, Vector3.one, Vector3.zero, "Under");
 		getBgImg(ref goShopMain);
 		setBgm("Shop", true);
@@ -364,7 +364,7 @@ public partial class GameMng : GamePropertyMng
 		
 		if(S_Help.goObj == null)
 		{
-			S_Help.goObj = (GameObject)MyMethod.setInstantiate(strCommonResPath + "Help");
+			S_Help.goObj = MyMethod.setInstantiate(strCommonResPath + "Help");
 			MyMethod.setParrent(ref S_Help.goObj, ref goPanel4, Vector3.one, Vector3.zero, "Under");
 			
 			S_Help.uisLeftBtn = S_Help.goObj.transform.FindChild("Left").gameObject.GetComponent<UISprite>();
@@ -454,7 +454,7 @@ public partial class GameMng : GamePropertyMng
 			if (goShopMain != null) {	//--START:BgImage隠し 2014.4.24
 				goShopMain.SetActive (false);
 			}//--E.N.D
-			S_Shop.goObj = (GameObject)MyMethod.setInstantiate ("Shop/Shop1");
+			S_Shop.goObj = MyMethod.setInstantiate ("Shop/Shop1");
 			MyMethod.setParrent (ref S_Shop.goObj, ref goPanel5, Vector3.one, Vector3.zero, "Under");
 			setMoneyBg (S_Shop.goObj, true);	//BackgroundImg差し替え
 
@@ -494,7 +494,7 @@ public partial class GameMng : GamePropertyMng
 				AdsManager.instance.NendAdNative_View (false);
 				goBubbleParticle.SetActive (false);
 				gcBM.setTimeAddFlg (false);
-				goShopMain = (GameObject)MyMethod.setInstantiate ("Shop/ShopMain");
+				goShopMain = MyMethod.setInstantiate ("Shop/ShopMain");
 				MyMethod.setParrent (ref goShopMain, ref goPanel4, Vector3.one, Vector3.zero, "Under");
 			}
 
@@ -563,7 +563,7 @@ public partial class GameMng : GamePropertyMng
 			}
 			
 			sFoodNo = strArrArg[1];
-			S_FoodPanel.goObj = (GameObject)MyMethod.setInstantiate(strGameResPath + "Food/FoodPanel") ;
+			S_FoodPanel.goObj = MyMethod.setInstantiate(strGameResPath + "Food/FoodPanel") ;
 			MyMethod.setParrent(ref S_FoodPanel.goObj, ref goPanel4, Vector3.one, Vector3.zero, "Under");
 			S_FoodPanel.goObjFoodImg = S_FoodPanel.goObj.transform.FindChild("FoodImg").gameObject;
 			S_FoodPanel.uisFoodImg = S_FoodPanel.goObjFoodImg.GetComponent<UISprite>();
@@ -592,7 +592,7 @@ public partial class GameMng : GamePropertyMng
 	private void ctrlPopUpWarning()
 	{
 
-		goWarning = (GameObject)MyMethod.setInstantiate(strCommonResPath + "Warning");
+		goWarning = MyMethod.setInstantiate(strCommonResPath + "Warning");
 		MyMethod.setParrent(ref goWarning, ref goPanel5, Vector3.one, Vector3.zero, "Under");
 		
 		uisWarning = goWarning.transform.FindChild("Img").gameObject.GetComponent<UISprite>();
@@ -609,7 +609,7 @@ public partial class GameMng : GamePropertyMng
 	{
 		if(goCommonText == null)
 		{
-			goCommonText = (GameObject)MyMethod.setInstantiate(strCommonResPath + "CommonText");
+			goCommonText = MyMethod.setInstantiate(strCommonResPath + "CommonText");
 			MyMethod.setParrent(ref goCommonText, ref goPanel5, Vector3.one, Vector3.zero, "Under");
 			uilCommonText = goCommonText.transform.FindChild("Text").gameObject.GetComponent<UILabel>();
 		}

@@ -131,19 +131,19 @@ public class Hint : MonoBehaviour {
 		//「<」ボタンを無効化
 		if(iHintPage == 1){
 			bcLeftBtn.enabled = false;
-			uisLeftBtn.color = new Color32 ((byte)120, (byte)120, (byte)120, (byte)255);
+			uisLeftBtn.color = new Color32 (120, 120, 120, 255);
 		}else{
 			bcLeftBtn.enabled = true;
-			uisLeftBtn.color = new Color32 ((byte)255, (byte)255, (byte)255, (byte)255);
+			uisLeftBtn.color = new Color32 (255, 255, 255, 255);
 		}
 		//最後のページだったら
 		//「>」ボタンを無効化
 		if(iHintPage >= iHintPageMax){
 			bcRightBtn.enabled = false;
-			uisRightBtn.color = new Color32 ((byte)120, (byte)120, (byte)120, (byte)255);
+			uisRightBtn.color = new Color32 (120, 120, 120, 255);
 		}else{
 			bcRightBtn.enabled = true;
-			uisRightBtn.color = new Color32 ((byte)255, (byte)255, (byte)255, (byte)255);
+			uisRightBtn.color = new Color32 (255, 255, 255, 255);
 		}
 
 		//現在のページスプライト変更
@@ -182,13 +182,13 @@ public class Hint : MonoBehaviour {
 					goNew [num].SetActive (false);
 				}
 				//表示色を変更
-				uisHint [num].color = new Color32 ((byte)255, (byte)255, (byte)255, (byte)255);
+				uisHint [num].color = new Color32 (255, 255, 255, 255);
 				//取得してない場合
 			}else{
 				goNew [num].SetActive (false);
 				bcHint [num].enabled = false;
 				uilHint [num].text = TextChange.Instance.getHintDetail (iMemory,0) + "\r\n???";
-				uisHint [num].color = new Color32 ((byte)120, (byte)120, (byte)120, (byte)255);
+				uisHint [num].color = new Color32 (120, 120, 120, 255);
 			}
 		}
 	}

@@ -2,8 +2,5 @@ namespace MyLibrary
 {
     public class MyDebug : UnityEngine.MonoBehaviour
     {
-        public MyDebug()
-        {
-        }
     }
 }
