@@ -37,8 +37,6 @@ public partial class GameMng : GamePropertyMng {
 			DateTime nowDateTime = DateTime.FromBinary(temp_ticks);
 			//差分TimeSpan
 			TimeSpan dif;
-			//サーバー時刻を秒に情報落とし
-			long temp_servtime = temp_ticks / 10000000;
 			//成長完了時刻
 			DateTime changeTime = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("DecreaseEvoTime" + iDecreaseEvoNo.ToString())) * 10000000);
 			//差分TimeSpan
@@ -400,9 +398,6 @@ public partial class GameMng : GamePropertyMng {
 			//growしてくキャラチェック
 			//成長完了時刻
 			DateTime changeTime = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("growEndTicks_" + iCharaNo.ToString())) * 10000000);
-			long temp_legacy = changeTime.ToBinary();
-			//現在の時刻のTicks
-			long temp_ticks = gcNT.Date.Ticks;
 			//現在の日時
 			DateTime nowDateTime = gcNT.Date;
 			//差分
@@ -497,7 +492,6 @@ public partial class GameMng : GamePropertyMng {
 		yield return new WaitForSeconds(1f);
 		float fFlashSlowTime = 0.4f;
 		float fFlashFastTime = 0.1f;
-		float fFlashVeryFastTime = 0.1f;
 		
 		//bgmストップ
 		AudioManager.instance._BGM_StopALL(false);
@@ -721,12 +715,6 @@ public partial class GameMng : GamePropertyMng {
 		tmp_S_ObjChara.twpObj.duration = 0.7f;
 		tmp_S_ObjChara.twpObj.enabled = true;
 		tmp_S_ObjChara.twpObj.ResetToBeginning();
-		
-		//どのくらい離れた位置に止まるか
-		Vector3 vlocalTarget = tmp_S_ObjChara.goObj.transform.TransformPoint(new Vector3(-30, 385, 0));
-		
-		//食べる時のキャラの位置
-		Vector3 vlocalEat = tmp_S_ObjChara.goObj.transform.TransformPoint(new Vector3(tmp_S_ObjChara.goObj.transform.position.x,tmp_S_ObjChara.goObj.transform.position.y, 0));
 		
 		//到着したら食べる
 		EventDelegate.Set(tmp_S_ObjChara.twpObj.onFinished, foodEat);

@@ -569,7 +569,6 @@ public partial class GameMng : GamePropertyMng
 	private void chkDirtyTime()
 	{
 		DateTime time = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("sDirtyTime"))*10000000);
-		long binary = time.ToBinary();
 
 		// NTPの時間を取得する
 		long	lNTPTime	= gcNT.Date.Ticks;

@@ -379,7 +379,6 @@ public class PPMng : MonoBehaviour
 	public void delAquariumData(int index){
 		PlayerPrefs.DeleteKey("AquariumData_" + index);
 
-		string[] strTemp = AquariumDataArr;
 		AquariumDataArr = new string[iUserAquariumMax];
 		
 		string strData;
