@@ -155,7 +155,7 @@ public class NtpTimeManager : MonoBehaviour
 	{
 		long lTickNow = Date.Ticks;
 		
-		long result = lTickNow / 10000000;
+		long result = lTickNow / TimeSpan.TicksPerSecond;
 		return result;
 	}
 	

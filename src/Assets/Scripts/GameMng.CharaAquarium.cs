@@ -609,7 +609,7 @@ public partial class GameMng : GamePropertyMng {
 					//保存してあるtickをＤｔにしてから比較
 					DateTime nowDt 					= gcNT.Date;
 
-					DateTime foodDt					= DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("foodTime" + (i + 1).ToString())) * 10000000L);
+					DateTime foodDt					= DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("foodTime" + (i + 1).ToString())) * TimeSpan.TicksPerSecond);
                     ts = nowDt - foodDt;
 
 					DebugLogger.Log("foodTime :: " + foodDt);
@@ -698,7 +698,7 @@ public partial class GameMng : GamePropertyMng {
 		DateTime dDtCur			= DateTime.FromBinary(lCurMath);
 
 		TimeSpan ts2;
-		DateTime dDtTarget		= DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("DirtyEvoTime")) * 10000000L);
+		DateTime dDtTarget		= DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("DirtyEvoTime")) * TimeSpan.TicksPerSecond);
 		ts2						= dDtCur - dDtTarget;
 
 		if (ts2.TotalSeconds > 0 && ts2.TotalHours >= 0 && gcPP.isCharaActive(iDirtyEvoNo)){

@@ -131,7 +131,7 @@ public partial class GameMng : GamePropertyMng
 			//ゲージオブジェクト取得・書込
 			S_CharaDetailPanel.uisGuage2 = S_CharaDetailPanel.goObj.transform.FindChild ("Guage/Guage2").gameObject.GetComponent <UISprite> ();
 			if (fManpukuMax > S_CharaData [iDetailCharaNo].fManpuku) {
-				S_CharaDetailPanel.uisGuage2.fillAmount = 1 - ((fManpukuMax - S_CharaData [iDetailCharaNo].fManpuku) / 100);
+				S_CharaDetailPanel.uisGuage2.fillAmount = 1 - ((fManpukuMax - S_CharaData [iDetailCharaNo].fManpuku) / fManpukuMax);
 			} else {
 				S_CharaDetailPanel.uisGuage2.fillAmount = 1;
 			}
@@ -198,7 +198,7 @@ public partial class GameMng : GamePropertyMng
 		//時間(現在時間ー開始時間)を計算
 		S_CharaDetailPanel.uilTime = S_CharaDetailPanel.goObj.transform.FindChild ("Time").gameObject.GetComponent <UILabel>();
 
-					DateTime dtFirstTime = System.DateTime.FromBinary (System.Convert.ToInt64 (S_CharaData [iDetailCharaNo].startTime) * 10000000);
+					DateTime dtFirstTime = System.DateTime.FromBinary (System.Convert.ToInt64 (S_CharaData [iDetailCharaNo].startTime) * TimeSpan.TicksPerSecond);
 				
 					DateTime dtNowTime = gcNT.Date;
 				

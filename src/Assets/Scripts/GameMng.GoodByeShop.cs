@@ -479,7 +479,7 @@ public partial class GameMng : GamePropertyMng
 
 	void showRemainTime(){
 		if (IsInvoking ("showRemainTime")) { CancelInvoke ("showRemainTime"); }
-		EndTime					= System.DateTime.FromBinary (System.Convert.ToInt64 (PlayerPrefs.GetString ("ItemLimit_" + iShopPageNo.ToString (), "")) * 10000000L);
+		EndTime					= System.DateTime.FromBinary (System.Convert.ToInt64 (PlayerPrefs.GetString ("ItemLimit_" + iShopPageNo.ToString (), "")) * TimeSpan.TicksPerSecond);
 		lEndTime				= EndTime.ToBinary ();
 		this.nowTicks			= gcNT.Date.Ticks;
 		nowtimes				= System.DateTime.FromBinary (this.nowTicks);

@@ -38,7 +38,7 @@ public partial class GameMng : GamePropertyMng {
 			//差分TimeSpan
 			TimeSpan dif;
 			//成長完了時刻
-			DateTime changeTime = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("DecreaseEvoTime" + iDecreaseEvoNo.ToString())) * 10000000);
+			DateTime changeTime = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("DecreaseEvoTime" + iDecreaseEvoNo.ToString())) * TimeSpan.TicksPerSecond);
 			//差分TimeSpan
 			dif = nowDateTime - changeTime;
 			
@@ -397,7 +397,7 @@ public partial class GameMng : GamePropertyMng {
 		if (PlayerPrefs.HasKey("growEndTicks_" + iCharaNo.ToString())) {
 			//growしてくキャラチェック
 			//成長完了時刻
-			DateTime changeTime = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("growEndTicks_" + iCharaNo.ToString())) * 10000000);
+			DateTime changeTime = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("growEndTicks_" + iCharaNo.ToString())) * TimeSpan.TicksPerSecond);
 			//現在の日時
 			DateTime nowDateTime = gcNT.Date;
 			//差分

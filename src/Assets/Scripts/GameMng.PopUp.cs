@@ -430,7 +430,7 @@ public partial class GameMng : GamePropertyMng
 				S_Help.goObj.transform.FindChild("BtnGrid/Help" + icnt.ToString()).gameObject.GetComponent<BtnMng>().strArrArg = new string[]{"First", sArr[0]};
 				S_Help.goObj.transform.FindChild("BtnGrid/Help" + icnt.ToString() + "/Text").gameObject.GetComponent<UILabel>().text = sArr[1];
 				icnt ++;
-				if(5 < icnt)break;
+				if(iHelpNumInPage < icnt)break;
 			}
 		}
 	}

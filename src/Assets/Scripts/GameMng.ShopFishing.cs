@@ -20,7 +20,7 @@ public partial class GameMng : GamePropertyMng
     /// <returns>true = 有効(メンテ済み) false = 無効(メンテNGの場合はBg切り替え)</returns>
     private bool chkItemlimit(int iItemNo, int iChkPlace)
     {
-        DateTime dtItemLimitTime = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("ItemLimit_" + iItemNo.ToString())) * 10000000L);
+        DateTime dtItemLimitTime = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("ItemLimit_" + iItemNo.ToString())) * TimeSpan.TicksPerSecond);
         Int64 iTicks = gcNT.Date.Ticks;
         DateTime dtNowDate = System.DateTime.FromBinary(iTicks);
         TimeSpan ts = dtNowDate - dtItemLimitTime;
@@ -173,10 +173,10 @@ public partial class GameMng : GamePropertyMng
             S_Header.S_Status.goClearModeBtnOff.SetActive(true);
         }
 
-        DateTime dtTicksDirtyTime = DateTime.FromBinary(Convert.ToInt64(gcPP.getQualityTime()) * 10000000L);
+        DateTime dtTicksDirtyTime = DateTime.FromBinary(Convert.ToInt64(gcPP.getQualityTime()) * TimeSpan.TicksPerSecond);
         DebugLogger.Log("fDtiryTime :: " + fDtiryTime);
         DebugLogger.Log("Quality :: " + dtTicksDirtyTime);
-        Int64 ticks1 = dtTicksDirtyTime.Ticks / 10000000L + (Int64)(3600.0f * fDtiryTime);
+        Int64 ticks1 = dtTicksDirtyTime.Ticks / TimeSpan.TicksPerSecond + (Int64)(3600.0f * fDtiryTime);
         gcPP.setDirtyTime(ticks1);
         chkDirtyTime();
 
@@ -185,9 +185,9 @@ public partial class GameMng : GamePropertyMng
         {
             if (gcPP.isCharaActive(i))
             {
-                DateTime dtTicks = DateTime.FromBinary(Convert.ToInt64(gcPP.getCharaDecreaseTime(i)) * 10000000L);
+                DateTime dtTicks = DateTime.FromBinary(Convert.ToInt64(gcPP.getCharaDecreaseTime(i)) * TimeSpan.TicksPerSecond);
                 DebugLogger.Log("Decrease :: " + dtTicks);
-                Int64 ticks = dtTicks.Ticks / 10000000L + (Int64)(3600.0f * decreaseInterval);
+                Int64 ticks = dtTicks.Ticks / TimeSpan.TicksPerSecond + (Int64)(3600.0f * decreaseInterval);
                 PlayerPrefs.SetString("foodTime" + i.ToString(), ticks.ToString());
             }
         }
@@ -385,36 +385,36 @@ public partial class GameMng : GamePropertyMng
         {
             float fInterval = float.Parse(TextChange.Instance.sLoadCharaDetailText[S_CharaData[0].growID - 1, 8]) / 2.0f;
             Debug.Log("interval :: " + fInterval);
-            DateTime dtTick = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("growEndTicks_1")) * 10000000L);
+            DateTime dtTick = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("growEndTicks_1")) * TimeSpan.TicksPerSecond);
             Debug.Log("growEndTime____1 :: " + dtTick);
-            Int64 ticks = dtTick.ToBinary() / 10000000L;
+            Int64 ticks = dtTick.ToBinary() / TimeSpan.TicksPerSecond;
             Int64 newticks = ticks - (Int64)(3600.0f * fInterval);
             PlayerPrefs.SetString("growEndTicks_1", newticks.ToString());
-            dtTick = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("growEndTicks_1")) * 10000000L);
+            dtTick = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("growEndTicks_1")) * TimeSpan.TicksPerSecond);
             Debug.Log("growEndTime____2 :: " + dtTick);
         }
         if (gcPP.isChara2Active() && PlayerPrefs.HasKey("growEndTicks_2"))
         {
             float fInterval = float.Parse(TextChange.Instance.sLoadCharaDetailText[S_CharaData[1].growID - 1, 8]) / 2.0f;
             Debug.Log("interval :: " + fInterval);
-            DateTime dtTick = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("growEndTicks_2")) * 10000000L);
+            DateTime dtTick = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("growEndTicks_2")) * TimeSpan.TicksPerSecond);
             Debug.Log("growEndTime____11 :: " + dtTick);
-            Int64 ticks = dtTick.ToBinary() / 10000000L;
+            Int64 ticks = dtTick.ToBinary() / TimeSpan.TicksPerSecond;
             Int64 newticks = ticks - (Int64)(3600.0f * fInterval);
             PlayerPrefs.SetString("growEndTicks_2", newticks.ToString());
-            dtTick = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("growEndTicks_2")) * 10000000L);
+            dtTick = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("growEndTicks_2")) * TimeSpan.TicksPerSecond);
             Debug.Log("growEndTime____22 :: " + dtTick);
         }
         if (gcPP.isChara3Active() && PlayerPrefs.HasKey("growEndTicks_3"))
         {
             float fInterval = float.Parse(TextChange.Instance.sLoadCharaDetailText[S_CharaData[2].growID - 1, 8]) / 2.0f;
             Debug.Log("interval :: " + fInterval);
-            DateTime dtTick = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("growEndTicks_3")) * 10000000L);
+            DateTime dtTick = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("growEndTicks_3")) * TimeSpan.TicksPerSecond);
             Debug.Log("growEndTime____111 :: " + dtTick);
-            Int64 ticks = dtTick.ToBinary() / 10000000L;
+            Int64 ticks = dtTick.ToBinary() / TimeSpan.TicksPerSecond;
             Int64 newticks = ticks - (Int64)(3600.0f * fInterval);
             PlayerPrefs.SetString("growEndTicks_3", newticks.ToString());
-            dtTick = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("growEndTicks_3")) * 10000000L);
+            dtTick = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("growEndTicks_3")) * TimeSpan.TicksPerSecond);
             Debug.Log("growEndTime____222 :: " + dtTick);
         } 
     }

@@ -568,7 +568,7 @@ public partial class GameMng : GamePropertyMng
 
 	private void chkDirtyTime()
 	{
-		DateTime time = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("sDirtyTime"))*10000000);
+		DateTime time = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("sDirtyTime"))*TimeSpan.TicksPerSecond);
 
 		// NTPの時間を取得する
 		long	lNTPTime	= gcNT.Date.Ticks;
@@ -624,7 +624,7 @@ public partial class GameMng : GamePropertyMng
 		{
 			// 汚れ進化時間をセットする！！
 			// 秒に変換
-			long lNowDateBinary = lNTPTime / 10000000;
+			long lNowDateBinary = lNTPTime / TimeSpan.TicksPerSecond;
 			// 24時間分を足す
 			long lDirtyEvoEndTime = lNowDateBinary + 86400;
 
@@ -713,7 +713,7 @@ public partial class GameMng : GamePropertyMng
 
 		if( PlayerPrefs.HasKey( "BonusEndTime" ) )
 		{
-			DateTime		EndTime			= System.DateTime.FromBinary( Convert.ToInt64( PlayerPrefs.GetString("BonusEndTime") )*10000000 );
+			DateTime		EndTime			= System.DateTime.FromBinary( Convert.ToInt64( PlayerPrefs.GetString("BonusEndTime") )*TimeSpan.TicksPerSecond );
 			long			lEndTime		= EndTime.ToBinary();
 			TimeSpan		OneMinute		= TimeSpan.FromMinutes( 1 );
 			TimeSpan		timeDiff		= EndTime - nowDateTime + OneMinute;

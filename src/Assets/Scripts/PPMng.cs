@@ -654,8 +654,8 @@ public class PPMng : MonoBehaviour
 		iQuality = iParam;
 		if(iQuality < 0){
 			iQuality = 0;
-		} else if(iQuality > 100){
-			iQuality = 100;
+		} else if(iQuality > gmMng.iQualityMax){
+			iQuality = gmMng.iQualityMax;
 		}
 		PlayerPrefs.SetInt("iQuality", iQuality);
 		PlayerPrefs.Save();
@@ -895,7 +895,7 @@ public class PPMng : MonoBehaviour
 	public void debugDirtyTime(){
 		if(PlayerPrefs.HasKey("sDirtyTime")){
 			long lTicks = gcNT.Date.Ticks;
-			long lTicksTemp = lTicks/10000000L;
+			long lTicksTemp = lTicks/System.TimeSpan.TicksPerSecond;
 			PlayerPrefs.SetString("sDirtyTime", lTicksTemp.ToString());
 			PlayerPrefs.Save();
 		}
@@ -908,7 +908,7 @@ public class PPMng : MonoBehaviour
 	public void debugDirtyEvoTime(){
 		if(PlayerPrefs.HasKey("DirtyEvoTime")){
 			long lTicks = gcNT.Date.Ticks;
-			long lTicksTemp = lTicks/10000000L;
+			long lTicksTemp = lTicks/System.TimeSpan.TicksPerSecond;
 			PlayerPrefs.SetString("DirtyEvoTime", lTicksTemp.ToString());
 			PlayerPrefs.Save();
 		}
@@ -917,7 +917,7 @@ public class PPMng : MonoBehaviour
 	public void debugDecreaseEvoTime(string[] strArrArg){
 		if(PlayerPrefs.HasKey("DecreaseEvoTime" + strArrArg[0])){
 			long lTicks = gcNT.Date.Ticks;
-			long lTicksTemp = lTicks/10000000L;
+			long lTicksTemp = lTicks/System.TimeSpan.TicksPerSecond;
 			PlayerPrefs.SetString("DecreaseEvoTime" + strArrArg[0], lTicksTemp.ToString());
 			PlayerPrefs.Save();
 		}
@@ -930,7 +930,7 @@ public class PPMng : MonoBehaviour
 	public void debugCharaDecrease(string[] strArrArg){
 		if(PlayerPrefs.HasKey("foodTime" + strArrArg[0])){
 			long lTicks = gcNT.Date.Ticks;
-			long lTicksTemp = lTicks/10000000L;
+			long lTicksTemp = lTicks/System.TimeSpan.TicksPerSecond;
 			PlayerPrefs.SetString("foodTime" + strArrArg[0], lTicksTemp.ToString());
 			PlayerPrefs.Save();
 		}
