@@ -67,30 +67,30 @@ public partial class GameMng : GamePropertyMng
 				//キャラ1オブジェクト取得
 				S_CharaDetailPanel.uisCharaimgEvo.spriteName = "chara_" + S_CharaData [iDetailCharaNo].ID.ToString("00") + "_1";
 				
-				UISprite uisChage = S_CharaDetailPanel.goCharaimgEvo.transform.FindChild ("CharaImgMouth").gameObject.GetComponent <UISprite> ();
-				UISpriteAnimation uisaAnimation = S_CharaDetailPanel.goCharaimgEvo.transform.FindChild ("CharaImgMouth").gameObject.GetComponent <UISpriteAnimation> ();
+				UISprite uisMouth = S_CharaDetailPanel.goCharaimgEvo.transform.FindChild ("CharaImgMouth").gameObject.GetComponent <UISprite> ();
+				UISpriteAnimation uisaMouth = S_CharaDetailPanel.goCharaimgEvo.transform.FindChild ("CharaImgMouth").gameObject.GetComponent <UISpriteAnimation> ();
 				S_CharaDetailPanel.goCharaimgEvo.GetComponent <UISpriteAnimation> ().namePrefix = "chara_" + tmpCharaData.ID.ToString("00") + "_";
 				switch (S_CharaData [iDetailCharaNo].ID) {
 					case 9:
-						uisChage.spriteName = "chara_o2_1";
-						uisaAnimation.namePrefix = "chara_o2";
+						uisMouth.spriteName = "chara_o2_1";
+						uisaMouth.namePrefix = "chara_o2";
 						break;
 					case 20:
-						uisChage.spriteName = "";
-						uisaAnimation.namePrefix = "";
+						uisMouth.spriteName = "";
+						uisaMouth.namePrefix = "";
 						S_CharaDetailPanel.goCharaimgEvo.transform.FindChild ("CharaImgMouth").gameObject.SetActive (false);
 						break;
 					case 23:
-						uisChage.spriteName = "chara_o3_1";
-						uisaAnimation.namePrefix = "chara_o3";
+						uisMouth.spriteName = "chara_o3_1";
+						uisaMouth.namePrefix = "chara_o3";
 						break;
 					case 24:
-						uisChage.spriteName = "chara_o4_1";
-						uisaAnimation.namePrefix = "chara_o4";
+						uisMouth.spriteName = "chara_o4_1";
+						uisaMouth.namePrefix = "chara_o4";
 						break;
 					default:
-						uisChage.spriteName = "chara_o1_1";
-						uisaAnimation.namePrefix = "chara_o1";
+						uisMouth.spriteName = "chara_o1_1";
+						uisaMouth.namePrefix = "chara_o1";
 						break;
 				}
 
@@ -783,15 +783,15 @@ public partial class GameMng : GamePropertyMng
 			goTouchBubble [iBubbleMoveNum].GetComponent <ParticleSystem>().Play();
 			
 			goTouchRipple [iBubbleMoveNum].transform.position = posClickWorld;
-			TweenAlpha twaFish = goTouchRipple [iBubbleMoveNum].GetComponent <TweenAlpha>();
+			TweenAlpha twaRipple = goTouchRipple [iBubbleMoveNum].GetComponent <TweenAlpha>();
 			
-			twaFish.ResetToBeginning();
-			twaFish.enabled = true;
+			twaRipple.ResetToBeginning();
+			twaRipple.enabled = true;
 			
-			TweenScale tsFish = goTouchRipple [iBubbleMoveNum].GetComponent <TweenScale>();
+			TweenScale tsRipple = goTouchRipple [iBubbleMoveNum].GetComponent <TweenScale>();
 			
-			tsFish.ResetToBeginning();
-			tsFish.enabled = true;
+			tsRipple.ResetToBeginning();
+			tsRipple.enabled = true;
 			
 			iBubbleMoveNum++;
 		}

@@ -234,34 +234,34 @@ public partial class GameMng : GamePropertyMng
 	}
 
 	public void setCharaDetail(GameObject goParrent,int iCharaID){
-		GameObject goTmp						= goParrent.transform.FindChild ("CharaImgEvo").gameObject;
-		goTmp.GetComponent<UISprite>().spriteName										= "chara_" + iCharaID.ToString ("00") + "_1";
-		UISprite uisMouth														= goTmp.transform.FindChild("CharaImgMouth").gameObject.GetComponent<UISprite>();
-		UISpriteAnimation usaMouth												= goTmp.transform.FindChild("CharaImgMouth").gameObject.GetComponent<UISpriteAnimation>();
-		goTmp.GetComponent<UISpriteAnimation>().namePrefix								= "chara_" + iCharaID.ToString ("00") + "_";
+		GameObject goChara						= goParrent.transform.FindChild ("CharaImgEvo").gameObject;
+		goChara.GetComponent<UISprite>().spriteName										= "chara_" + iCharaID.ToString ("00") + "_1";
+		UISprite uisMouth														= goChara.transform.FindChild("CharaImgMouth").gameObject.GetComponent<UISprite>();
+		UISpriteAnimation usaMouth												= goChara.transform.FindChild("CharaImgMouth").gameObject.GetComponent<UISpriteAnimation>();
+		goChara.GetComponent<UISpriteAnimation>().namePrefix								= "chara_" + iCharaID.ToString ("00") + "_";
 		switch (iCharaID) {
 		case 9:
-			goTmp.transform.FindChild ("CharaImgMouth").gameObject.SetActive (true);
+			goChara.transform.FindChild ("CharaImgMouth").gameObject.SetActive (true);
 			uisMouth.spriteName												= "chara_o2_1";
 			usaMouth.namePrefix												= "chara_o2";
 			break;
 		case 20:
 			uisMouth.spriteName												= string.Empty;
 			usaMouth.namePrefix												= string.Empty;
-			goTmp.transform.FindChild ("CharaImgMouth").gameObject.SetActive (false);
+			goChara.transform.FindChild ("CharaImgMouth").gameObject.SetActive (false);
 			break;
 		case 23:
-			goTmp.transform.FindChild ("CharaImgMouth").gameObject.SetActive (true);
+			goChara.transform.FindChild ("CharaImgMouth").gameObject.SetActive (true);
 			uisMouth.spriteName												= "chara_o3_1";
 			usaMouth.namePrefix												= "chara_o3";
 			break;
 		case 24:
-			goTmp.transform.FindChild ("CharaImgMouth").gameObject.SetActive (true);
+			goChara.transform.FindChild ("CharaImgMouth").gameObject.SetActive (true);
 			uisMouth.spriteName												= "chara_o4_1";
 			usaMouth.namePrefix												= "chara_o4";
 			break;
 		default:
-			goTmp.transform.FindChild ("CharaImgMouth").gameObject.SetActive (true);
+			goChara.transform.FindChild ("CharaImgMouth").gameObject.SetActive (true);
 			uisMouth.spriteName												= "chara_o1_1";
 			usaMouth.namePrefix												= "chara_o1";
 			break;
@@ -524,8 +524,8 @@ public partial class GameMng : GamePropertyMng
 		gcPP.setBuyItemArr (int.Parse (strArrArg [1])-2, true);
 		gcPP.setPPAddMoneyPlus ((getItemPrice (int.Parse (strArrArg [1])-2)) * -1);
 		updateMoneytext();
-		long iTmpLong						= gcNT.getNowMathTicks () + 3600 * iItemLimit * 24;
-		PlayerPrefs.SetString ("ItemLimit_" + int.Parse (strArrArg [1]).ToString (), iTmpLong.ToString ());
+		long itemEndTime						= gcNT.getNowMathTicks () + 3600 * iItemLimit * 24;
+		PlayerPrefs.SetString ("ItemLimit_" + int.Parse (strArrArg [1]).ToString (), itemEndTime.ToString ());
 		goBuyConfirm.transform.FindChild ("Mng").gameObject.GetComponent<UILabel>().text		= "以下のインテリアを購入しました！";
 		goBuyConfirm.transform.FindChild ("Yes").gameObject.SetActive (false);
 		goBuyConfirm.transform.FindChild ("No").gameObject.SetActive (false);

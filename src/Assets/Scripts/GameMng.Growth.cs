@@ -32,9 +32,9 @@ public partial class GameMng : GamePropertyMng {
 			return;
 		} else {
 			//現在の時刻のTicks
-			long temp_ticks = gcNT.Date.Ticks;
+			long lNowTicks = gcNT.Date.Ticks;
 			//現在の日時
-			DateTime nowDateTime = DateTime.FromBinary(temp_ticks);
+			DateTime nowDateTime = DateTime.FromBinary(lNowTicks);
 			//差分TimeSpan
 			TimeSpan dif;
 			//成長完了時刻
@@ -53,9 +53,9 @@ public partial class GameMng : GamePropertyMng {
 					S_CharaDetailPanel.goObj = null;
 				}//if
 				
-				int temp_random = Random.Range(28, 30);
+				int iRandGrowId = Random.Range(28, 30);
 
-				DebugLogger.Log("grow_id :: " + temp_random);
+				DebugLogger.Log("grow_id :: " + iRandGrowId);
 				
 				bEvoFlg = true;
 				gcBM.setTimeAddFlg(false);
@@ -71,8 +71,8 @@ public partial class GameMng : GamePropertyMng {
 				setTmpCharaObj();
 				//キャラの状態をPPから取ってくる
 				setTmpCharaData(sCharaNo);
-				tmpCharaData.growID = temp_random;
-				S_CharaData[iDecreaseEvoNo-1].growID = temp_random;
+				tmpCharaData.growID = iRandGrowId;
+				S_CharaData[iDecreaseEvoNo-1].growID = iRandGrowId;
 				tmpCharaData.ID = tmpCharaData.growID;
 
 				DebugLogger.Log("tmpCharaData.growID :: " + tmpCharaData.growID);
@@ -92,8 +92,8 @@ public partial class GameMng : GamePropertyMng {
 				sCharaNo = iDecreaseEvoNo.ToString();
 				setTmpCharaObj();
 				setTmpCharaData(sCharaNo);
-				tmpCharaData.growID = temp_random;
-				S_CharaData[iDecreaseEvoNo-1].growID = temp_random;
+				tmpCharaData.growID = iRandGrowId;
+				S_CharaData[iDecreaseEvoNo-1].growID = iRandGrowId;
 				DebugLogger.Log("tmpCharaData.growID22222 :: " + tmpCharaData.growID);
 
 				//プレハブいじり
@@ -193,18 +193,18 @@ public partial class GameMng : GamePropertyMng {
 			
 			//食べ物作る
 			goFood = MyMethod.setInstantiate(strGameResPath + "Food/Food1");
-			float temp_set_food_posx = 0;
+			float fFoodPosX = 0;
 			if (tmp_S_ObjChara.goObj.transform.localPosition.x >= -35 && tmp_S_ObjChara.goObj.transform.localPosition.x <= 40) {
-				temp_set_food_posx = tmp_S_ObjChara.goObj.transform.localPosition.x + 40;
+				fFoodPosX = tmp_S_ObjChara.goObj.transform.localPosition.x + 40;
 			}//if
-			MyMethod.setParrent(ref goFood, ref goPanel2, Vector3.one, new Vector3(temp_set_food_posx, goFood.transform.localPosition.y, 0), "Under");
+			MyMethod.setParrent(ref goFood, ref goPanel2, Vector3.one, new Vector3(fFoodPosX, goFood.transform.localPosition.y, 0), "Under");
 			uisFood = goFood.GetComponent<UISprite>();
 			
 			uisFood.spriteName = "food" + sFoodNo + "_1";
 
 			//猫のいる位置に食べ物うごかす
 			twpFood = goFood.GetComponent<TweenPosition>();
-			twpFood.to.x = temp_set_food_posx;
+			twpFood.to.x = fFoodPosX;
 			EventDelegate.Set(twpFood.onFinished, moveCharaToFood);
 			
 			//ローカルプッシュ削除
@@ -334,26 +334,26 @@ public partial class GameMng : GamePropertyMng {
 				}//for
 			}//if
 
-			long temp_grow_time = 0;
+			long lGrowHours = 0;
 			
 			/**抽選用配列*/
 			if (chkCount > 1) {
-				string[] temp01Arr = new string[100];
-				int tempCount = 0;
+				string[] strLotteryArr = new string[100];
+				int iLotteryCount = 0;
 				for (int i = 0; i < chkCount; i++) {
 					for (int j = 0; j < 6 - int.Parse(chkStr[i,1]); j++) {
-						temp01Arr[tempCount] = chkStr[i,0];
-						tempCount ++;                                            }//for
+						strLotteryArr[iLotteryCount] = chkStr[i,0];
+						iLotteryCount ++;                                            }//for
 				}//for
 				
 				//今回のやつ
-				int tempNo = int.Parse(temp01Arr[UnityEngine.Random.Range(0, tempCount)]);
-				tmpCharaData.growID = tempNo;
+				int iGrowID = int.Parse(strLotteryArr[UnityEngine.Random.Range(0, iLotteryCount)]);
+				tmpCharaData.growID = iGrowID;
 				//ちょっと進化時間の変動
 				
 				for (int i = 0; i < chkCount; i++) {
-					if (tempNo == int.Parse(chkStr[i,0])) {
-						temp_grow_time = long.Parse(chkStr[i,2]);
+					if (iGrowID == int.Parse(chkStr[i,0])) {
+						lGrowHours = long.Parse(chkStr[i,2]);
 						break;
 					}//if
 				}//for
@@ -361,16 +361,16 @@ public partial class GameMng : GamePropertyMng {
 				//今回のやつ
 				tmpCharaData.growID = int.Parse(chkStr[0,0]);
 				//ちょっと進化時間の変動
-				temp_grow_time = long.Parse(chkStr[0,2]);
+				lGrowHours = long.Parse(chkStr[0,2]);
 			}//if
 			
 			//最短進化装備なら指定していい
 			if (gcPP.isEvoShort()) {
-				temp_grow_time = temp_grow_time / 2;
+				lGrowHours = lGrowHours / 2;
 			}//if
 			
 			PlayerPrefs.SetInt("GrowID_" + sCharaNo, tmpCharaData.growID);
-			long endTicks = gcNT.getNowMathTicks() + 3600 * temp_grow_time;
+			long endTicks = gcNT.getNowMathTicks() + 3600 * lGrowHours;
 			//growする時のゲーム終了したらわかるように初期値入れちゃろー
 			PlayerPrefs.SetString("growEndTicks_" + sCharaNo, endTicks.ToString());
 			
@@ -691,16 +691,16 @@ public partial class GameMng : GamePropertyMng {
 	/// </summary>
 	public void moveCharaToFood() {
 		setTmpCharaObj();
-		float temp_angle = 0;
+		float fAngle = 0;
 		//向き決め
 		//左向き
 		if (tmp_S_ObjChara.goObj.transform.localPosition.x < -35) {
-			MyMethod.setLocalRotate(ref tmp_S_ObjChara.goObjImgChara, new Vector3(0, 0, temp_angle));
+			MyMethod.setLocalRotate(ref tmp_S_ObjChara.goObjImgChara, new Vector3(0, 0, fAngle));
 			bMinus = false;
 			tmp_S_ObjChara.twpObj.to = new Vector3(-35, 350, 0);
 			//右向き
 		}else if(tmp_S_ObjChara.goObj.transform.localPosition.x > 40) {
-			MyMethod.setLocalRotate(ref tmp_S_ObjChara.goObjImgChara, new Vector3(0, -180, temp_angle));
+			MyMethod.setLocalRotate(ref tmp_S_ObjChara.goObjImgChara, new Vector3(0, -180, fAngle));
 			bMinus = true;
 			tmp_S_ObjChara.twpObj.to = new Vector3(40, 350, 0);
 		} else {

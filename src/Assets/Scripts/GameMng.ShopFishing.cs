@@ -78,7 +78,7 @@ public partial class GameMng : GamePropertyMng
         MyMethod.setParrent(ref goTmpBg, ref goPanel1, Vector3.one, Vector3.zero, "Middle");  //親子設定
         goTmpBg.GetComponent<UISprite>().depth = 2; //depth設定
         TweenAlpha.Begin(goTmpBg, fChangeTime, 0.0f); //0になったら消えるようTween
-        TweenAlpha taAq1 = goTmpBg.GetComponent<TweenAlpha>(); //終わった時に呼ぶため
+        TweenAlpha twaTmpBg = goTmpBg.GetComponent<TweenAlpha>(); //終わった時に呼ぶため
         Destroy(goBg); //古い方の壁を消すため
         goBg = null;
 
@@ -86,7 +86,7 @@ public partial class GameMng : GamePropertyMng
         MyMethod.setParrent(ref goBg, ref goPanel1, Vector3.one, Vector3.zero, "Middle"); //親子設定
         gcPP.setUseBg(iNewBg); //使っている番号を入れかえ
 
-        EventDelegate.Set(taAq1.onFinished, delTmpBg); //前の第二の壁を消すメソッドに飛ぶ
+        EventDelegate.Set(twaTmpBg.onFinished, delTmpBg); //前の第二の壁を消すメソッドに飛ぶ
     }
 
     /// <summary>
