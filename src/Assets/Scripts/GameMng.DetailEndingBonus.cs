@@ -10,7 +10,7 @@ public partial class GameMng : GamePropertyMng
 	public void ctrlPopUpCharaDetail(string[] strArrArg)
 	{
 		
-		if (((!gcPP.isTutorailEnd () && gcPP.iTutorialStep < 2) || (!gcPP.isTutorailEnd () && gcPP.iTutorialStep > 3))) {
+		if ((!gcPP.isTutorailEnd () && gcPP.iTutorialStep < 2) || (!gcPP.isTutorailEnd () && gcPP.iTutorialStep > 3)) {
 			
 			return;
 		}

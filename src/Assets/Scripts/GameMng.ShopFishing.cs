@@ -738,7 +738,7 @@ public partial class GameMng : GamePropertyMng
         MyMethod.setParrent(ref goNamePlate, ref goPanel5, Vector3.one, Vector3.zero, "Under");
         goNamePlate.transform.FindChild("Img").gameObject.GetComponent<UISprite>().spriteName = "window_newfugu" + (chara_id - iCharaKind).ToString();
         uilName = goNamePlate.transform.FindChild("Name").gameObject.GetComponent<UILabel>();
-        uilName.text = tmpCharaName; ;
+        uilName.text = tmpCharaName;
     }
 
     /// <summary>

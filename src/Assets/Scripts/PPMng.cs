@@ -209,7 +209,7 @@ public class PPMng : MonoBehaviour
 			}
 		}
 		
-		return Mathf.RoundToInt((((float)iHaveCnt/(float)gmMng.iCharaKind)*100));
+		return Mathf.RoundToInt(((float)iHaveCnt/(float)gmMng.iCharaKind)*100);
 	}
 	
 	public int returnBookGetNum(){
